@@ -1,0 +1,48 @@
+namespace FirstKeysGui.Utils.BindableTextBlock
+{
+	using System.Windows;
+	using System.Windows.Controls;
+	using System.Windows.Documents;
+	using System.Collections.Generic;
+
+	/// <summary>
+	/// A TextBlock with which to bind the Inlines collections as a dependency property so the content 
+	/// can be bound in XAML html-style.
+	/// </summary>
+	public class BindableTextBlock : TextBlock
+	{
+		public static readonly DependencyProperty BoundInlineCollectionProperty =
+			DependencyProperty.Register("BoundInlineCollection", typeof(InlineCollection), typeof(BindableTextBlock),
+										new UIPropertyMetadata(new PropertyChangedCallback((d, e) =>
+																{
+																	BindableTextBlock element = d as BindableTextBlock;
+																	InlineCollection ic = e.NewValue as InlineCollection;
+																	// Null values and other target types are ignored, so
+																	// setting null leaves the current text in place.
+																	if (element == null) return;
+																	if (ic == null) return;
+
+																	// Inlines are copied out first because each inline
+																	// can belong to only one collection. Moving them
+																	// while enumerating ic would change ic during the
+																	// loop.
+																	IList<Inline> inls = new List<Inline>();
+																	foreach (Inline col in ic)
+																	{
+																		inls.Add(col);
+																	}
+
+																	element.Inlines.Clear();
+																	foreach (Inline col in inls)
+																	{
+																		element.Inlines.Add(col);
+																	}
+																})));
+
+		public InlineCollection BoundInlineCollection
+		{
+			get { return (InlineCollection)GetValue(BoundInlineCollectionProperty); }
+			set { SetValue(BoundInlineCollectionProperty, value); }
+		}
+	}
+}

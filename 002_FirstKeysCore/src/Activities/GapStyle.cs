@@ -1,0 +1,11 @@
+using FirstKeysCore.GapFinder;
+using FirstKeysCore.TextLists;
+
+
+namespace FirstKeysCore.Activities
+{
+    /// <summary>
+    /// Contains how gaps are shown to the user
+    /// </summary>
+    public enum GapStyle { Ghosted, Dash, Underscore };
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Collections;
+
+namespace FirstKeysCore.TextListLanguageInfo
+{
+    public class LanguageInfoList : IEnumerable<LanguageInfo>
+    {
+        private List<LanguageInfo> _list = new List<LanguageInfo>();
+
+        /// <summary>
+        /// Case-insensitive match on the folder-derived name; throws KeyNotFoundException rather
+        /// than returning null when nothing matches.
+        /// </summary>
+        public LanguageInfo this[string name]
+        {
+            get
+            {
+                foreach (LanguageInfo info in _list)
+                {
+                    if (info.Name.ToLower() == name.ToLower())
+                        return info;
+                }
+
+                throw new KeyNotFoundException();
+            }
+        }
+
+        /// <summary>
+        /// Only subfolders holding an info.xml are read. A language is kept only if both keyboards
+        /// and translations loaded, yet the log line is written either way.
+        /// </summary>
+        public LanguageInfoList LoadAll(string directoryPath)
+        {
+            LanguageInfoList ret = new LanguageInfoList();
+
+            DirectoryInfo dirRoot = new DirectoryInfo(directoryPath);
+            foreach (DirectoryInfo dir in dirRoot.GetDirectories())
+            {
+                if (File.Exists(Path.Combine(dir.FullName, "info.xml")))
+                {
+                    // LoadInfo can return null, and this line would then throw on ret2.Keyboards.
+                    LanguageInfo ret2 = LanguageInfo.LoadInfo(dir.FullName, dir.Name);
+                    if (ret2.Keyboards != null && ret2.Translations != null)
+                    {
+                        _list.Add(ret2);
+                    }
+                    ErrorLog.WriteEntry("Entered a new language info: " + ret2.Name, System.Diagnostics.EventLogEntryType.Information);
+                }
+            }
+            return ret;
+        }
+
+        /// <summary>
+        /// Fallback chain for a locale: "EN-GB" gives "EN", "EN" gives "DEFAULT", and "DEFAULT"
+        /// gives null to end the chain.
+        /// </summary>
+        public string GetDefaultLang(string localeId)
+        {
+            string defaultLang = null;
+
+            if (localeId.Contains("-"))
+            {
+                defaultLang = localeId.Substring(0, localeId.IndexOf('-'));
+            }
+            else if (localeId != "DEFAULT")
+            {
+                defaultLang = "DEFAULT";
+            }
+            return defaultLang;
+        }
+
+        #region IEnumerable<LanguageInfo> Members
+
+        public IEnumerator<LanguageInfo> GetEnumerator()
+        {
+            return (IEnumerator<LanguageInfo>)_list.GetEnumerator();
+        }
+
+        #endregion
+
+        #region IEnumerable Members
+
+        IEnumerator IEnumerable.GetEnumerator()
+        {
+            return (IEnumerator)_list.GetEnumerator();
+        }
+
+        #endregion
+
+    }
+}
