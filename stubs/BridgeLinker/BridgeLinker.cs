@@ -56,7 +56,7 @@ namespace clbridgelinkerLib
 		/// </summary>
 		public void GetSymbolPNG(string path, uint maxWidth, uint maxHeight, out uint width, out uint height, out uint result, out Array bytes)
 		{
-			string widRes = Path.Combine(Path.GetDirectoryName(typeof(BridgeLinker).Assembly.Location), "WidRes");
+			string widRes = Path.Combine(Path.GetDirectoryName(new Uri(typeof(BridgeLinker).Assembly.CodeBase).LocalPath), "WidRes");
 			string file = path.Replace(WIDRES_MACRO, widRes).Replace('\\', Path.DirectorySeparatorChar);
 
 			using (Image source = Image.FromFile(file))
