@@ -45,7 +45,7 @@ namespace FirstKeysGui.FolderList
 
             switch (folderId)
             {
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.Activities:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.ActivitiesFolder:
                     folderIdentifier = "Activities";
                     defaultValue = "$(SharedDocuments)/Alvenia/First Keys 3/Activities/";
                     break;
@@ -53,39 +53,39 @@ namespace FirstKeysGui.FolderList
                     folderIdentifier = "CertificateSounds";
                     defaultValue = "$(SharedApplicationData)/Alvenia/First Keys 3/Certificate Sounds/";
                     break;
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.Exercises:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.ExercisesRootFolder:
                     folderIdentifier = "Exercises";
                     defaultValue = "$(SharedDocuments)/Alvenia/First Keys 3/Exercises/";
                     break;
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.UserReports:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.UsersFolder:
                     folderIdentifier = "UserReports";
                     defaultValue = "$(UserData)/Alvenia/First Keys 3/Users/";
                     break;
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.TextLists:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.TextListsRootFolder:
                     folderIdentifier = "TextLists";
                     defaultValue = "$(SharedDocuments)/Alvenia/First Keys 3/Text Lists/";
                     break;
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.HelpFilesRoot:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.HelpFolder:
                     folderIdentifier = "HelpFilesRoot";
                     defaultValue = "$(SharedDocuments)/Alvenia/First Keys 3/Help/";
                     break;
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.ErrorLogs:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.ErrorFolder:
                     folderIdentifier = "ErrorLogs";
                     defaultValue = "$(UserData)/First Keys 3/Error Logs/";
                     break;
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.ApplicationLocale:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.ApplicationLocaleFolder:
                     folderIdentifier = "ApplicationLocale";
                     defaultValue = "$(SharedApplicationData)/Alvenia/First Keys 3/Application Locale/";
                     break;
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.ExerciseLocale:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.ExerciseLocaleFolder:
                     folderIdentifier = "ExerciseLocale";
                     defaultValue = "$(SharedApplicationData)/Alvenia/First Keys 3/Exercise Locale/";
                     break;
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.Avatars:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.AvatarsFolder:
                     folderIdentifier = "Avatars";
                     defaultValue = "$(SharedApplicationData)/Alvenia/First Keys 3/Avatars/";
                     break;
-                case FirstKeysCore.FolderList.FirstKeysFolderIds.UserAvatars:
+                case FirstKeysCore.FolderList.FirstKeysFolderIds.UserAvatarsFolder:
                     folderIdentifier = "UserAvatars";
                     defaultValue = "$(UserDocuments)/Alvenia/First Keys 3/Avatars/";
                     break;

@@ -57,7 +57,7 @@ namespace FirstKeysGui.Localization
          enumTypes.Add(typeof(TextLists));
          enumTypes.Add(typeof(Users));
 
-         string localeFolder = App.FolderList[FolderList.FirstKeysFolderIds.Locale];
+         string localeFolder = App.FolderList[FirstKeysCore.FolderList.FirstKeysFolderIds.ApplicationLocaleFolder];
          // Slot 0 is the full locale, slot 1 the language part, slot 2 default. Earlier slots win
          // and a null slot is skipped.
          string[] locateFile = new String[3];

@@ -92,7 +92,7 @@ namespace FirstKeysGui.Sounds
             if (string.IsNullOrEmpty(localeId)) { return false; }
 
             // Phonics wave files are in the sounds folder, in a phonics subfolder
-            string soundFile = App.FolderList[FolderList.FirstKeysFolderIds.SoundsFolder];
+            string soundFile = App.FolderList[FirstKeysCore.FolderList.FirstKeysFolderIds.ExerciseLocaleFolder];
             soundFile = Path.Combine(soundFile, localeId + @"\Phonics");
             soundFile = Path.Combine(soundFile, keys + ".wav");
 
@@ -127,7 +127,7 @@ namespace FirstKeysGui.Sounds
                 // A new Random on each call is seeded from the clock.
                 Random random = new Random();
                 string[] wavFiles = Directory.GetFiles(
-                    App.FolderList[FolderList.FirstKeysFolderIds.EndSoundsFolder], 
+                    App.FolderList[FirstKeysCore.FolderList.FirstKeysFolderIds.CertificateSounds], 
                     "*.wav");
 
                 if (wavFiles.Count() == 0) { return false; }

@@ -40,7 +40,7 @@ namespace FirstKeysGui.ListEditor.PictureBrowser
 			{
 				// Each read builds a new folder result from the folder list, so no two bindings
 				// share an instance.
-				String path = App.FolderList[FirstKeysFolderIds.MyPictures];
+				String path = App.FolderList[FirstKeysFolderIds.UserPictures];
 				return new FolderResultViewModel(path, App.Localization.GetTranslation(TextLists.MyPicturesFolder));
 			}
 		}

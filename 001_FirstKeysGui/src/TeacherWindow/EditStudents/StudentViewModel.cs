@@ -69,11 +69,11 @@ namespace FirstKeysGui.TeacherWindow.EditStudents
       get
       {
         string avatarPath = Path.Combine(
-          App.FolderList[FirstKeysFolderIds.Avatars], _user.AvatarFileName);
+          App.FolderList[FirstKeysFolderIds.AvatarsFolder], _user.AvatarFileName);
         // If the file is missing, the relative path to the bundled default image is returned.
         if (File.Exists(avatarPath))
         {
-          return Path.Combine(App.FolderList[FirstKeysFolderIds.Avatars], _user.AvatarFileName);
+          return Path.Combine(App.FolderList[FirstKeysFolderIds.AvatarsFolder], _user.AvatarFileName);
         }
         return "..\\..\\Images\\avatar.png";
       }
