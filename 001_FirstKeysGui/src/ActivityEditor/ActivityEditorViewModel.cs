@@ -172,9 +172,9 @@ namespace FirstKeysGui.ActivityEditor
         /// </summary>
         public bool IsGapListEditable
         {
-            // Only the Gap_Z finder lets the user type the list. The gap-finder handler raises a
+            // Only the FromGapList finder lets the user type the list. The gap-finder handler raises a
             // change for this property.
-            get { return _activity.GapFinderId == GapFinderIds.Gap_Z; }
+            get { return _activity.GapFinderId == GapFinderIds.FromGapList; }
         }
         #endregion
 

@@ -344,7 +344,7 @@ namespace FirstKeysGui.ExerciseWindow
 
         public string KeyboardWarning
         {
-            get { return _languageInfo.Translations.GetTranslation(Translations.UseOnScreenKeyboard); }
+            get { return _languageInfo.Translations.GetTranslation(Translations.TypingWarning); }
         }
 
         public void KeyPressed(string key, KeypressSource keypressSource)
@@ -580,7 +580,7 @@ namespace FirstKeysGui.ExerciseWindow
                 return;
 
             string exerciseText = CheckForSpeechExceptions(CurrentExercise.ExerciseText.Text);
-            string speakText = _languageInfo.Translations.GetTranslation(Translations.SpeakWord, exerciseText);
+            string speakText = _languageInfo.Translations.GetTranslation(Translations.SpeakAtStartMessage, exerciseText);
             App.SpeechManager.Speak(_languageInfo, IsMale, speakText);
         }
 
@@ -597,27 +597,27 @@ namespace FirstKeysGui.ExerciseWindow
                 // The star message is spoken for every sound mode except None.
                 switch (_user.TextSound)
                 {
-                    case SoundEffects.Speech:
-                    case SoundEffects.Samples:
-                    case SoundEffects.Fanfare:
+                    case SoundEffects.Letters:
+                    case SoundEffects.Phonics:
+                    case SoundEffects.Sounds:
                         string speachSubstitionText;
                         switch (CurrentExercise.CurrentStar)
                         {
-                            case Star.Star0:
+                            case Star.Gold:
                                 speachSubstitionText =
-                                    _languageInfo.Translations.GetTranslation(Translations.Star0);
+                                    _languageInfo.Translations.GetTranslation(Translations.StarGoldMessage);
                                 break;
-                            case Star.Star1:
+                            case Star.Silver:
                                 speachSubstitionText =
-                                    _languageInfo.Translations.GetTranslation(Translations.Star1);
+                                    _languageInfo.Translations.GetTranslation(Translations.StarSilverMessage);
                                 break;
-                            case Star.Star2:
+                            case Star.Bronze:
                                 speachSubstitionText =
-                                    _languageInfo.Translations.GetTranslation(Translations.Star2);
+                                    _languageInfo.Translations.GetTranslation(Translations.StarBronzeMessage);
                                 break;
-                            case Star.Star3:
+                            case Star.Black:
                                 speachSubstitionText =
-                                    _languageInfo.Translations.GetTranslation(Translations.Star3);
+                                    _languageInfo.Translations.GetTranslation(Translations.StarBlackMessage);
                                 break;
                             default:
                                 speachSubstitionText = String.Empty;
@@ -684,11 +684,11 @@ namespace FirstKeysGui.ExerciseWindow
 
             switch (_user.TextSound)
             {
-                case SoundEffects.Speech:
+                case SoundEffects.Letters:
                     App.SpeechManager.Speak(_languageInfo, IsMale, keys);
                     break;
 
-                case SoundEffects.Samples:
+                case SoundEffects.Phonics:
                     // When there is no recorded sample for this key in this locale, the key is
                     // spoken instead.
                     if (!App.SoundManager.PlaySound(CurrentExercise.LocaleId, keys))
@@ -697,7 +697,7 @@ namespace FirstKeysGui.ExerciseWindow
                     }
                     break;
 
-                case SoundEffects.Fanfare:
+                case SoundEffects.Sounds:
                     App.SoundManager.PlayOkSound();
                     break;
 
@@ -1153,7 +1153,7 @@ namespace FirstKeysGui.ExerciseWindow
         }
 
         /// <summary>
-        /// This speaks the word on its own. At the start of a word it is wrapped in the SpeakWord
+        /// This speaks the word on its own. At the start of a word it is wrapped in the SpeakAtStartMessage
         /// translation instead.
         /// </summary>
         public void SpeakWord()

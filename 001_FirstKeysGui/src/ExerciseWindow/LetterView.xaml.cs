@@ -93,14 +93,14 @@ namespace FirstKeysGui.ExerciseWindow
       {
          get
          {
-            // The gap drawn before the letter is typed: underscore for Visible, dash for Dashes,
+            // The gap drawn before the letter is typed: underscore for Underscore, dash for Dash,
             // and for Ghosted the letter itself in the ghosted colour.
             switch (_gapStyle)
             {
-               case Act.GapStyle.Visible:
+               case Act.GapStyle.Underscore:
                   return '_';
 
-               case Act.GapStyle.Dashes:
+               case Act.GapStyle.Dash:
                   return '-';
 
                case Act.GapStyle.Ghosted:

@@ -58,17 +58,17 @@ namespace FirstKeysGui.ExerciseWindow
             // string.
             switch (_star)
             {
-               case Reports.Star.NoStars:
-                  return _languageInfo.Translations.GetTranslation(TextListLanguageInfo.Translations.Message_NoStars);
+               case Reports.Star.Black:
+                  return _languageInfo.Translations.GetTranslation(TextListLanguageInfo.Translations.StarBlackMessage);
 
                case Reports.Star.Gold:
-                  return _languageInfo.Translations.GetTranslation(TextListLanguageInfo.Translations.Message_GoldStar);
+                  return _languageInfo.Translations.GetTranslation(TextListLanguageInfo.Translations.StarGoldMessage);
 
                case Reports.Star.Silver:
-                  return _languageInfo.Translations.GetTranslation(TextListLanguageInfo.Translations.Message_SilverStar);
+                  return _languageInfo.Translations.GetTranslation(TextListLanguageInfo.Translations.StarSilverMessage);
 
                case Reports.Star.Bronze:
-                  return _languageInfo.Translations.GetTranslation(TextListLanguageInfo.Translations.Message_BronzeStar);
+                  return _languageInfo.Translations.GetTranslation(TextListLanguageInfo.Translations.StarBronzeMessage);
 
                default:
                   FirstKeysCore.ErrorLog.WriteEntry("Unexpected value for StarImage in MessageViewModel."
@@ -187,7 +187,7 @@ namespace FirstKeysGui.ExerciseWindow
             // An unknown star value is logged and gives an empty path, which shows no image.
             switch (_star)
             {
-               case Reports.Star.NoStars:
+               case Reports.Star.Black:
                   return "..\\Images\\star_black.png";
 
                case Reports.Star.Gold:
