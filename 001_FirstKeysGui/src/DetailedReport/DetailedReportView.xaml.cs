@@ -6,8 +6,6 @@ using System.IO.Ports;
 using FirstKeysCore;
 using FirstKeysCore.Reports;
 using FirstKeysCore.TextLists;
-using FirstKeysCore.Persons;
-using FirstKeysCore.OutputDevices;
 
 namespace FirstKeysGui.DetailedReport
 {

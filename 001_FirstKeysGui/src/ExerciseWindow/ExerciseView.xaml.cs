@@ -3,14 +3,11 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Diagnostics;
-using SymbolFinderLib;
 using System.IO.Ports;
 using FirstKeysCore;
 using FirstKeysCore.TextLists;
-using FirstKeysCore.Students;
 using FirstKeysGui.OnScreenKeyboard;
 
-using SF = SymbolFinderLib;
 using FirstKeysGui.Certificate;
 
 namespace FirstKeysGui.ExerciseWindow

@@ -16,7 +16,6 @@ namespace FirstKeysGui.ListEditor
   using FirstKeysCore.TextListLanguageInfo;
   using FirstKeysGui.ListEditor.PictureBrowser;
   using FirstKeysGui.ListEditor.SymbolBrowser;
-  using FirstKeysGui.PictureBoxFolder;
   using FirstKeysGui.Utils;
   using FirstKeysGui.Utils.ImageHelper;
   using VMCommanding;

@@ -3,8 +3,6 @@ using System.Windows.Controls;
 using System.Windows.Interop;
 
 using FirstKeysCore;
-using First_Keys;
-using ExtensionMethods;
 using FirstKeysCore.TextLists;
 using FirstKeysGui.Utils.ImageHelper;
 using FirstKeysGui.Utils;

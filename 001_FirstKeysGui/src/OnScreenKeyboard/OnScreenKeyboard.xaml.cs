@@ -4,26 +4,7 @@
   using System.Diagnostics;
   using System.Windows;
   using System.Windows.Controls;
-  using First_Keys;
   using FirstKeysCore;
-
-  /// <summary>
-  /// The event for a key click
-  /// </summary>
-  public class KeyClickEventArgs : RoutedEventArgs
-  {
-    /// <summary>
-    /// Carries the key text taken from the clicked key's view model.
-    /// </summary>
-    public KeyClickEventArgs(RoutedEvent routedEvent, string key)
-      :
-      base(routedEvent)
-    {
-      KeyClicked = key;
-    }
-
-    public string KeyClicked { get; set; }
-  }
 
   /// <summary>
   /// Interaction logic for OnScreenKeyboard.xaml

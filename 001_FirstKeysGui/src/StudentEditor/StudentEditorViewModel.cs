@@ -8,7 +8,6 @@ using System.Windows.Data;
 using VMCommanding;
 using FirstKeysCore;
 using FirstKeysCore.Activities;
-using FirstKeysCore.Exercises.Typing;
 using FirstKeysCore.TextListLanguageInfo;
 using FirstKeysCore.Users;
 using FirstKeysGui.Localization;

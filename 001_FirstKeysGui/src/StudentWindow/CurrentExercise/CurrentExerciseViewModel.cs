@@ -2,7 +2,6 @@ using System;
 
 using VMCommanding;
 using FirstKeysCore;
-using FirstKeysCore.Exercises.Typing;
 using FirstKeysCore.Activities;
 using FirstKeysGui.Localization;
 

@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Windows.Input;
 using FirstKeysCore;
-using FirstKeysCore.ExerciseStats;
 using FirstKeysCore.FolderManager;
 
 namespace FirstKeysGui.StudentWindow.SelectExercise

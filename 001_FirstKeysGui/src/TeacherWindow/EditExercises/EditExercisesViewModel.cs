@@ -11,20 +11,15 @@ using System.Windows.Data;
 
 using FirstKeysCore;
 using FirstKeysCore.Activities;
-using FirstKeysCore.Data;
 using FirstKeysCore.Exercises;
 using FirstKeysCore.FolderManager;
 using FirstKeysCore.TextLists;
 
-using FirstKeysGui.Events;
-using FirstKeysGui.TeacherWindow.Standalone;
 
 using FirstKeysGui.Utils;
 using FirstKeysGui.Utils.InputBox;
-using FirstKeysGui.Utils.PopupMenu;
 
 using VMCommanding;
-using VMCommanding.UICommandSink;
 
 
 

@@ -2,8 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using FirstKeysCore;
 using FirstKeysCore.FolderList;
-using FirstKeysCore.Textbooks;
-using FirstKeysGui.TeacherWindow.EditTextLists.Containers;
 using FirstKeysGui.Utils;
 using FirstKeysGui.Utils.SynchronizationContextCollection;
 
