@@ -6,6 +6,7 @@ using System.Windows;
 using FirstKeysCore;
 using FirstKeysCore.FolderList;
 using SymbolFinder;
+using ErrorLog = FirstKeysCore.ErrorLog;
 
 using FirstKeysGui.Splash;
 using FirstKeysGui.StudentWindow;

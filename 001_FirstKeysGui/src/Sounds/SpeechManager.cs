@@ -14,7 +14,7 @@ namespace FirstKeysGui.Sounds
             _synth.Rate = 0;
         }
 
-        public void Speak(TextListLanguageInfo.LanguageInfo languageInfo, bool isMale, string prompt)
+        public void Speak(FirstKeysCore.TextListLanguageInfo.LanguageInfo languageInfo, bool isMale, string prompt)
         {
             // Any exception from the lookup or the speech call is logged as a warning and never
             // reaches the caller.

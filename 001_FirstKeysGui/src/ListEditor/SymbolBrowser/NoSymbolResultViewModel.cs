@@ -29,7 +29,7 @@ namespace FirstKeysGui.ListEditor.SymbolBrowser
             return App.Localization.GetTranslation(Localization.TextLists.NoPicture);
          }
       }
-      public ImageHelper.DualImage Image
+      public FirstKeysGui.Utils.ImageHelper.DualImage Image
       {
          get { return _dualImage; }
       }

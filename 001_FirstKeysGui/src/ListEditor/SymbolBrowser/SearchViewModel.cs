@@ -7,6 +7,7 @@ using FirstKeysCore;
 using FirstKeysGui.Localization;
 using FirstKeysGui.Utils.ImageHelper;
 using SymbolFinder;
+using ErrorLog = FirstKeysCore.ErrorLog;
 using VMCommanding;
 using System.Collections.Generic;
 
@@ -72,14 +73,14 @@ namespace FirstKeysGui.ListEditor.SymbolBrowser
 			if (languageName != null && Enum.IsDefined(typeof(SymbolFinder.Taltenia.language), languageName))
 			{
 				this._alveniaLang =
-					(Taltenia.language)Enum.Parse(typeof(SymbolFinder.Taltenia.language), languageName);
+					(SymbolFinder.Taltenia.language)Enum.Parse(typeof(SymbolFinder.Taltenia.language), languageName);
 				success = true;
 			}
 			else
 			{
 				ErrorLog.WriteEntry("Alvenia taltenia language enumeration does not include '" + languageName + "'.",
 				                    System.Diagnostics.EventLogEntryType.Warning);
-				_alveniaLang = Taltenia.language.WG5;
+				_alveniaLang = SymbolFinder.Taltenia.language.WG5;
 				success = false;
 			}
 

@@ -80,10 +80,10 @@ namespace FirstKeysGui.TeacherWindow.Information
 		{
 			get
 			{
-				string result = App.Localization.GetTranslation(Localization.General.TranslatorInfoLabel);
+				string result = App.Localization.GetTranslation(FirstKeysGui.Localization.General.TranslatorInfoLabel);
 				// A result equal to the key's enum name, ignoring case, counts as a missing
 				// translation. It is logged and returned as empty, which also hides the block.
-				if(string.Compare(result, Enum.GetName(typeof(Localization.General), Localization.General.TranslatorInfoLabel), true) == 0)
+				if(string.Compare(result, Enum.GetName(typeof(FirstKeysGui.Localization.General), FirstKeysGui.Localization.General.TranslatorInfoLabel), true) == 0)
 				{
 					ErrorLog.WriteEntry("Failed to find translator info for information tab", System.Diagnostics.EventLogEntryType.Warning);
 					return string.Empty;
@@ -118,10 +118,10 @@ namespace FirstKeysGui.TeacherWindow.Information
         {
             get
             {
-                string result = App.Localization.GetTranslation(Localization.General.TranslatorPartnerInfoLabel);
+                string result = App.Localization.GetTranslation(FirstKeysGui.Localization.General.TranslatorPartnerInfoLabel);
                 // Same missing-translation test as TranslatorInfoLabel, applied to the partner
                 // key.
-                if (string.Compare(result, Enum.GetName(typeof(Localization.General), Localization.General.TranslatorPartnerInfoLabel), true) == 0)
+                if (string.Compare(result, Enum.GetName(typeof(FirstKeysGui.Localization.General), FirstKeysGui.Localization.General.TranslatorPartnerInfoLabel), true) == 0)
                 {
                     ErrorLog.WriteEntry("Failed to find translator info for information tab", System.Diagnostics.EventLogEntryType.Warning);
                     return string.Empty;
