@@ -48,40 +48,15 @@ namespace FirstKeysCore.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {
-        ///  &quot;$schema&quot;: &quot;http://json-schema.org/draft-07/schema#&quot;,
-        ///  &quot;type&quot;: &quot;object&quot;,
-        ///  &quot;properties&quot;: {
-        ///    &quot;login&quot;: {
-        ///      &quot;type&quot;: &quot;object&quot;,
-        ///      &quot;properties&quot;: {
-        ///        &quot;number&quot;: {
-        ///          &quot;type&quot;: &quot;integer&quot;
-        ///        },
-        ///        &quot;date&quot;: {
-        ///          &quot;type&quot;: &quot;string&quot;
-        ///        },
-        ///        &quot;avatar&quot;: {
-        ///          &quot;type&quot;: &quot;string&quot;
-        ///        }
-        ///      },
-        ///      &quot;required&quot;: [
-        ///        &quot;number&quot;,
-        ///        &quot;date&quot;,
-        ///        &quot;avatar&quot;
-        ///      ],
-        ///      &quot;additionalProperties&quot;: false
-        ///    },
-        ///    &quot;records&quot;: {
-        ///      &quot;type&quot;: &quot;array&quot;,
-        ///      &quot;items&quot;: {
-        ///        &quot;type&quot;: &quot;object&quot;,
-        ///        &quot;properties&quot;: {
-        ///          &quot;date&quot;: {
-        ///            &quot;type&quot;: &quot;string&quot;
-        ///          },
-        ///          &quot;time&quot;: {
-        ///            &quot;type&quot;:  [rest of string was truncated]&quot;;.
+        ///   Looks up a localized string similar to &lt;xs:schema xmlns:xs=&quot;http://www.w3.org/2001/XMLSchema&quot;&gt;
+        ///  &lt;xs:element name=&quot;TextListLanguageInfo&quot;&gt;
+        ///    &lt;xs:complexType&gt;
+        ///      &lt;xs:all&gt;
+        ///        &lt;xs:element name=&quot;MaleVoice&quot; type=&quot;xs:string&quot; minOccurs=&quot;0&quot; /&gt;
+        ///        &lt;xs:element name=&quot;FemaleVoice&quot; type=&quot;xs:string&quot; minOccurs=&quot;0&quot; /&gt;
+        ///        &lt;xs:element name=&quot;SymbolSearch&quot; type=&quot;xs:string&quot; minOccurs=&quot;0&quot; /&gt;
+        ///        &lt;xs:element name=&quot;DefaultKeyboardLayout&quot; type=&quot;xs:string&quot; minOccurs=&quot;0&quot; /&gt;
+        ///        &lt;xs:element name=&quot;FontFamily&quot; type=&quot;xs:string&quot; minOccurs=&quot;0&quot; /&gt; [rest of string was truncated]&quot;;.
         /// </summary>
         internal static string InfoSchema {
             get {
@@ -90,31 +65,18 @@ namespace FirstKeysCore.Properties {
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to {
-        ///  &quot;$schema&quot;: &quot;http://json-schema.org/draft-07/schema#&quot;,
-        ///  &quot;type&quot;: &quot;array&quot;,
-        ///  &quot;items&quot;: {
-        ///    &quot;oneOf&quot;: [
-        ///      {
-        ///        &quot;description&quot;: &quot;reference to US keyboard&quot;,
-        ///        &quot;type&quot;: &quot;object&quot;,
-        ///        &quot;properties&quot;: {
-        ///          &quot;$ref&quot;: {
-        ///            &quot;type&quot;: &quot;string&quot;,
-        ///            &quot;enum&quot;: [
-        ///              &quot;usa&quot;
-        ///            ]
-        ///          }
-        ///        },
-        ///        &quot;required&quot;: [
-        ///          &quot;$ref&quot;
-        ///        ],
-        ///        &quot;additionalProperties&quot;: false
-        ///      },
-        ///      {
-        ///        &quot;description&quot;: &quot;reference to UK keyboard&quot;,
-        ///        &quot;type&quot;: &quot;object&quot;,
-        ///        [rest of string was truncated]&quot;;.
+        ///   Looks up a localized string similar to &lt;xs:schema xmlns:xs=&quot;http://www.w3.org/2001/XMLSchema&quot;&gt;
+        ///  &lt;xs:simpleType name=&quot;Boolean&quot;&gt;
+        ///    &lt;xs:restriction base=&quot;xs:token&quot;&gt;
+        ///      &lt;xs:pattern value=&quot;[Tt][Rr][Uu][Ee]|[Ff][Aa][Ll][Ss][Ee]&quot; /&gt;
+        ///    &lt;/xs:restriction&gt;
+        ///  &lt;/xs:simpleType&gt;
+        ///  &lt;xs:element name=&quot;KeyboardLayout&quot;&gt;
+        ///    &lt;xs:complexType&gt;
+        ///      &lt;xs:sequence&gt;
+        ///        &lt;xs:element name=&quot;FontFamily&quot; type=&quot;xs:string&quot; minOccurs=&quot;0&quot; /&gt;
+        ///        &lt;xs:element name=&quot;KeyboardRow&quot; minOccurs=&quot;0&quot; maxOccurs=&quot;unbounded&quot;&gt;
+        ///          &lt;xs:complexType&gt; [rest of string was truncated]&quot;;.
         /// </summary>
         internal static string KeyboardSchema {
             get {
