@@ -89,7 +89,8 @@ namespace FirstKeysCore
                 if (type == EventLogEntryType.Information && !ErrorLog._logInfoMessages) return;
                 DateTime now = DateTime.Now;
 
-	            string logdir = FKCManager.GetInstance().FolderList[FolderList.FirstKeysFolderIds.ErrorFolder];
+	            // Read from the host's folder list, not the core, which may still be loading.
+	            string logdir = FKCManager.FolderList[FolderList.FirstKeysFolderIds.ErrorFolder];
 	            DirectoryInfo di = new DirectoryInfo(logdir);
 	            FileInfo[] fi = di.GetFiles("*.log");
 	            // Numbers the day's files from 1; two earlier files today give "yyyyMMdd Exception
