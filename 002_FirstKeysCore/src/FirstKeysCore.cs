@@ -195,10 +195,10 @@ namespace FirstKeysCore
             }
             catch (Exception e)
             {
-                // The message itself can throw if the user or exercise is null, or if the activity
-                // name is not in the list, and that exception escapes the catch.
+                // The message itself can throw if the user or exercise is null, and that exception
+                // escapes the catch.
                 ErrorLog.WriteEntry("Unable to start the exercise for user " + currentUser.Name + ", textlist " +
-                                    currentExercise.TextListName + " and activity " + _activityList[currentExercise.ActivityName], e, 
+                                    currentExercise.TextListName + " and activity " + currentExercise.ActivityName, e, 
                                     System.Diagnostics.EventLogEntryType.Error);
                 return null;
             }
