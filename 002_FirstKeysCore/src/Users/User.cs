@@ -64,8 +64,7 @@ namespace FirstKeysCore.Users
         }
 
         /// <summary>
-        /// Copies every setting from another user. KeyboardLayouts is shared by reference, so
-        /// changing one user's dictionary changes the other's.
+        /// Copies every setting from another user, KeyboardLayouts into a dictionary of its own.
         /// </summary>
         public User(IUser user, string usersFolder)
         {
@@ -73,7 +72,7 @@ namespace FirstKeysCore.Users
             _gapStyle = user.GapStyle;
             _isClickToType = user.IsClickToType;
             _isKeyboardUpper = user.IsKeyboardUpper;
-            _keyboardLayouts = user.KeyboardLayouts;
+            _keyboardLayouts = new Dictionary<string, string>(user.KeyboardLayouts);
             _isSpokenBefore = user.IsSpokenBefore;
             _keysBeforeHint = user.KeysBeforeHint;
             _livesBeforeNextText = user.LivesBeforeNextText;
@@ -285,27 +284,21 @@ namespace FirstKeysCore.Users
         }
 
         /// <summary>
-        /// Names the file by date plus a three-digit counter, one more than the number of .xml
-        /// files already holding that date. With two such files, 20240105 gives "Report 20240105
-        /// 003".
+        /// Names the file by date plus the first free three-digit counter. With "Report 20240105
+        /// 001" and "003" on disk, 20240105 gives "Report 20240105 002".
         /// </summary>
         internal void SaveReport(Report newReport)
         {
             var dir = new DirectoryInfo(Path.Combine(_usersDirectory, _name));
-            // Counts every .xml file, not only reports, so any other file whose name holds the
-            // date also raises the counter.
-            FileInfo[] filePaths = dir.GetFiles("*.xml");
-            int tempIndex = 1;
+            int tempIndex = 0;
+            string fileName;
 
-            foreach (FileInfo file in filePaths)
+            do
             {
-                if (file.Name.Contains(newReport.Date.ToString("yyyyMMdd")))
-                {
-                    tempIndex++;
-                }
+                tempIndex++;
+                fileName = string.Format("Report {0} {1:D3}", newReport.Date.ToString("yyyyMMdd"), tempIndex);
             }
-
-            string fileName = string.Format("Report {0} {1:D3}", newReport.Date.ToString("yyyyMMdd"), tempIndex);
+            while (FileOps.FilePath(dir.FullName, fileName, ".xml").Exists);
 
             // The generated name has no dot and no leading or trailing space, so it normally
             // passes; the extension is added afterwards.
