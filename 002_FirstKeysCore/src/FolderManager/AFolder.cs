@@ -369,6 +369,10 @@ namespace FirstKeysCore.FolderManager
             {
                 TextLists.TextList textList = item as TextLists.TextList;
                 exercisesUsingTL = SyncExercises.GetExercisesUsingTextList(textList);
+                // Pictures are read lazily from the file, so they are taken into memory before
+                // the file is deleted below.
+                foreach (TextLists.ITextInfo text in textList.Items)
+                    text.Picture = text.Picture;
             }
 
             // Remove from the old storage
