@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using FirstKeysCore.Exercises;
 using FirstKeysCore.Activities;
 using FirstKeysCore.TextLists;
@@ -77,8 +78,8 @@ namespace FirstKeysCore.FolderManager
         {
             FolderManager<Exercise> _exRootManager = FKCManager.GetInstance().ExercisesRootFolder;
 
-            // Each folder gets only the exercises whose names it holds, so Replace writes each
-            // file back to its own folder.
+            // Each folder gets only the exercises it holds itself, not others of the same name, so
+            // Replace writes each file back to its own folder.
             foreach (AFolder<Exercise> exFolder in _exRootManager)
             {
                 // Each directory inside Exercises stored in psFolder
@@ -87,7 +88,7 @@ namespace FirstKeysCore.FolderManager
                 foreach (Exercise affectedexercise in affectedExercises)
                 {
                     // Each exercise stored in BaseFolder
-                    if (exFolder.ContainsName(affectedexercise.Name))
+                    if (exFolder.Contains(affectedexercise))
                     {
                         folderExercisesToUpdate.Add(affectedexercise);
                     }
@@ -118,7 +119,7 @@ namespace FirstKeysCore.FolderManager
                 foreach (Exercise affectedexercise in affectedExercises)
                 {
                     // Each exercise stored in BaseFolder
-                    if (exFolder.ContainsName(affectedexercise.Name))
+                    if (exFolder.Contains(affectedexercise))
                     {
                         folderExercisesToUpdate.Add(affectedexercise);
                     }
