@@ -1,0 +1,99 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using FirstKeysCore.Activities;
+using FirstKeysCore.Exercises;
+using FirstKeysCore.FolderList;
+using FirstKeysCore.FolderManager;
+using FirstKeysCore.TextLists;
+using FirstKeysCore.Users;
+using Xunit;
+
+namespace FirstKeys.Tests
+{
+	/// <summary>
+	/// The faults that stopped the core's jobs, one test each.
+	/// </summary>
+	[Collection("Core")]
+	public class CoreFaultTests : CoreTests
+	{
+		public CoreFaultTests(CoreFixture fixture) : base(fixture)
+		{
+		}
+
+		[Fact]
+		public void BadFileAtStartIsLoggedToTheErrorFolder()
+		{
+			Assert.False(_core.Activities.ContainsName("Broken"));
+			Assert.Contains(Directory.GetFiles(_folders[FirstKeysFolderIds.ErrorFolder], "*.log"),
+				log => File.ReadAllText(log).Contains("Broken.xml"));
+		}
+
+		[Fact]
+		public void ExerciseWithUnknownActivityDoesNotStart()
+		{
+			Exercise exercise = new Exercise();
+			exercise.ActivityName = "No Such Activity";
+			exercise.SetTextListName("Animals", "First Words");
+
+			Assert.Null(_core.StartExercise(exercise, _core.Users.CreateNew(), false));
+		}
+
+		[Fact]
+		public void ReportAfterADeletedOneTakesAFreeNumber()
+		{
+			IUser user = AddUser("Counter");
+			PlayRun(user);
+			PlayRun(user);
+			user.DeleteReport(user.GetReports().Single(r => r.FileName.EndsWith(" 001.xml")));
+
+			PlayRun(user);
+			Assert.Equal(2, user.GetReports().Count());
+		}
+
+		[Fact]
+		public void MovedTextListKeepsItsPictures()
+		{
+			_core.TextListRootDir.CreateNew("Zoo");
+			_core.TextListRootDir.CreateNew("Park");
+			AFolder<TextList> zoo = _core.TextListRootDir["Zoo"];
+			TextList list = new TextList();
+			FKTextInfo lion = new FKTextInfo();
+			lion.Text = "lion";
+			lion.Picture = new Bitmap(3, 3);
+			list.Items.Add(lion);
+			list.WriteXmlFile(Path.Combine(zoo.DirPath, "Lions.textlist"));
+			zoo.LoadFiles();
+
+			zoo.Move(zoo["Lions"], _core.TextListRootDir["Park"]);
+			TextList back = new TextList();
+			back.ReadXmlFile(Path.Combine(_core.TextListRootDir["Park"].DirPath, "Lions.textlist"));
+			Assert.Equal(3, back.Items.Single().Picture.Width);
+		}
+
+		[Fact]
+		public void RenamedActivityLeavesSameNamedExerciseElsewhereAlone()
+		{
+			IActivity activity = _core.Activities.CreateNew();
+			activity.Name = "Hop";
+			_core.Activities.Add(activity);
+			AddExercise("Class A", "Words", "Hop");
+			Exercise other = AddExercise("Class B", "Words", "Type the Word");
+
+			_core.Activities.Rename(activity, "Jump");
+			Assert.Equal("Jump", ReadExercise(_core.ExercisesRootFolder["Class A"].DirPath, "Words").ActivityName);
+			Assert.Equal("Type the Word", ReadExercise(_core.ExercisesRootFolder["Class B"].DirPath, "Words").ActivityName);
+			Assert.Same(other, _core.ExercisesRootFolder["Class B"].Single());
+		}
+
+		[Fact]
+		public void CancelledUserCopyLeavesKeyboardLayoutsAlone()
+		{
+			IUser user = _core.Users.CreateNew();
+			user.KeyboardLayouts["EN-GB"] = "UK QWERTY";
+
+			_core.Users.Duplicate(user).KeyboardLayouts["EN-GB"] = "Other";
+			Assert.Equal("UK QWERTY", user.KeyboardLayouts["EN-GB"]);
+		}
+	}
+}
