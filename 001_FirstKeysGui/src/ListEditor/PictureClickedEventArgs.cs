@@ -4,6 +4,11 @@ using FirstKeysGui.Utils.ImageHelper;
 namespace FirstKeysGui.ListEditor
 {
 	/// <summary>
+	/// Handler for a picture clicked in the picture browser or the symbol search.
+	/// </summary>
+	public delegate void PictureClickedHandler(object sender, PictureClickedEventArgs e);
+
+	/// <summary>
 	/// Arguments for the event raised when a picture has been clicked.
 	/// </summary>
 	public class PictureClickedEventArgs : EventArgs
