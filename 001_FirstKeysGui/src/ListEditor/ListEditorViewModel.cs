@@ -246,14 +246,14 @@ namespace FirstKeysGui.ListEditor
     {
       get
       {
-        return App.Localization.GetTranslation(Localization.TextLists.AddItem);
+        return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.AddItem);
       }
     }
     public string AddItemButton
     {
       get
       {
-        return App.Localization.GetTranslation(Localization.TextLists.AddItemButton);
+        return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.AddItemButton);
       }
     }
 
@@ -261,7 +261,7 @@ namespace FirstKeysGui.ListEditor
     {
       get
       {
-        return App.Localization.GetTranslation(Localization.TextLists.NoCurrentItem);
+        return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.NoCurrentItem);
       }
     }
 
@@ -269,7 +269,7 @@ namespace FirstKeysGui.ListEditor
     {
       get
       {
-        return App.Localization.GetTranslation(Localization.TextLists.Language);
+        return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.Language);
       }
     }
 
@@ -277,7 +277,7 @@ namespace FirstKeysGui.ListEditor
     {
       get
       {
-        return App.Localization.GetTranslation(Localization.TextLists.Number);
+        return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.Number);
       }
     }
 
@@ -285,7 +285,7 @@ namespace FirstKeysGui.ListEditor
     {
       get
       {
-        return App.Localization.GetTranslation(Localization.TextLists.SymbolsTab);
+        return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.SymbolsTab);
       }
     }
 
@@ -293,7 +293,7 @@ namespace FirstKeysGui.ListEditor
     {
       get
       {
-        return App.Localization.GetTranslation(Localization.TextLists.PicturesTab);
+        return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.PicturesTab);
       }
     }
 
@@ -301,12 +301,12 @@ namespace FirstKeysGui.ListEditor
     {
       get
       {
-        return App.Localization.GetTranslation(Localization.TextLists.WindowTitle);
+        return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.WindowTitle);
       }
     }
 
-    public string OKButton { get { return App.Localization.GetTranslation(Localization.General.OK); } }
-    public string CancelButton { get { return App.Localization.GetTranslation(Localization.General.Cancel); } }
+    public string OKButton { get { return App.Localization.GetTranslation(FirstKeysGui.Localization.General.OK); } }
+    public string CancelButton { get { return App.Localization.GetTranslation(FirstKeysGui.Localization.General.Cancel); } }
 
     /// <summary>
     /// Applies a clicked picture to the current item. A null picture clears it through an empty

@@ -124,7 +124,7 @@ namespace FirstKeysGui.ListEditor
 		{
 			get
 			{
-				return App.Localization.GetTranslation(Localization.TextLists.TextTitle);
+				return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.TextTitle);
 			}
 		}
 
@@ -132,7 +132,7 @@ namespace FirstKeysGui.ListEditor
 		{
 			get
 			{
-				return App.Localization.GetTranslation(Localization.TextLists.SelectedGapsTitle);
+				return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.SelectedGapsTitle);
 			}
 		}
 
@@ -140,7 +140,7 @@ namespace FirstKeysGui.ListEditor
 		{
 			get
 			{
-				return App.Localization.GetTranslation(Localization.TextLists.RemoveTextTitle);
+				return App.Localization.GetTranslation(FirstKeysGui.Localization.TextLists.RemoveTextTitle);
 			}
 		}
 
