@@ -253,7 +253,17 @@ namespace FirstKeysGui.Localization
       SelectTextListTitle,
       TextListTitle,
       NewTextListButton,
-      ChooseTextListPrompt
+      ChooseTextListPrompt,
+      StudentsTab,
+      ActivitiesTab,
+      ExercisesTab,
+      TextListsTab,
+      InformationTab,
+      TryExercisesTab,
+      EditTextListButton,
+      RenameTextListButton,
+      CopyTextListButton,
+      DeleteTextListButton
    }
 
    public enum TextLists
