@@ -719,7 +719,7 @@ namespace FirstKeysGui.TeacherWindow.EditTextLists
 				catch (Exception ex)
 				{
 					ErrorLog.WriteEntry("Unable to delete the Text List.", ex, System.Diagnostics.EventLogEntryType.Error);
-					MessageBox.Show(App.Localization.GetTranslation(Errors.ErrorEditingTextList),
+					MessageBox.Show(App.Localization.GetTranslation(Errors.ErrorDeletingTextList),
 					                App.Localization.GetTranslation(Errors.ErrorMessageTitle),
 					                MessageBoxButton.OK, MessageBoxImage.Hand);
 					return;
