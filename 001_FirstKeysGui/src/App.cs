@@ -49,6 +49,9 @@ namespace FirstKeysGui
         /// </summary>
         public App ()
         {
+            // The windows are built below, so the shared resources of App.xaml are loaded first.
+            InitializeComponent();
+
             ErrorLog.WriteEntry("Application start.", System.Diagnostics.EventLogEntryType.Information);
 
             bool IsTeacher = false;
