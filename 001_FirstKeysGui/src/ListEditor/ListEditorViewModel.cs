@@ -124,6 +124,9 @@ namespace FirstKeysGui.ListEditor
 
       if (selectedLanguage != null)
         CollectionViewSource.GetDefaultView(_languageList).MoveCurrentTo(selectedLanguage);
+
+      // MoveCurrentTo raises nothing when the language is already the current item.
+      LanguageList_CurrentChanged(this, EventArgs.Empty);
     }
 
     /// <summary>
