@@ -335,6 +335,7 @@ namespace FirstKeysGui.TeacherWindow.EditTextLists
 				// The name is set before Add so the folder stores the list under the name the user
 				// chose.
 				list.Name = initialName;
+				list.FolderName = folder.Name;
 
 				// and save new text list to central location
 				folder.Add(list);
