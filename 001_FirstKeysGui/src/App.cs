@@ -74,7 +74,7 @@ namespace FirstKeysGui
                     // 9 is the length of "/culture=", so "/culture=fr-FR" gives "fr-FR". An empty
                     // result falls back to the current culture further down.
                     if (s.ToLower().Contains("/culture="))
-                        culture = s.Substring(s.IndexOf("/culture=") + 9);
+                        culture = s.Substring(s.ToLower().IndexOf("/culture=") + 9);
                 }
                 catch (Exception ex)
                 { ErrorLog.WriteEntry("Error parsing command line argument '" + s + "'.", ex, System.Diagnostics.EventLogEntryType.Error); continue; }
