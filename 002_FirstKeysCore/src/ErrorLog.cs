@@ -114,7 +114,8 @@ namespace FirstKeysCore
                 message = message + "\nException log file saved: " + fileInfo.FullName;
                 WriteEntry(message, type); 
             }
-            catch {}
+            // Without the file, the event log entry carries the exception itself.
+            catch { WriteEntry(message + "\n" + exception, type); }
         }
     }
 }

@@ -100,8 +100,7 @@ namespace FirstKeysCore
             ErrorLog.WriteEntry("First Keys Core: loading text list languages.", System.Diagnostics.EventLogEntryType.Information);
             try
             {
-                // The list returned by LoadAll is ignored; entries are added to this instance's
-                // own list instead.
+                // LoadAll fills this instance's own list and returns it.
                 _textListLangInfoList.LoadAll(_folderList[FirstKeysFolderIds.ExerciseLocaleFolder]);
             }
             catch (Exception e)

@@ -5,6 +5,7 @@ using FirstKeysCore.Activities;
 using FirstKeysCore.Exercises;
 using FirstKeysCore.FolderList;
 using FirstKeysCore.FolderManager;
+using FirstKeysCore.TextListLanguageInfo;
 using FirstKeysCore.TextLists;
 using FirstKeysCore.Users;
 using Xunit;
@@ -69,6 +70,45 @@ namespace FirstKeys.Tests
 			TextList back = new TextList();
 			back.ReadXmlFile(Path.Combine(_core.TextListRootDir["Park"].DirPath, "Lions.textlist"));
 			Assert.Equal(3, back.Items.Single().Picture.Width);
+		}
+
+		[Fact]
+		public void MoveOntoASameNamedItemLeavesTheItemWhereItWas()
+		{
+			Exercise exercise = AddExercise("North", "Twins", "Type the Word");
+			AddExercise("South", "Twins", "Type the Word");
+			AFolder<Exercise> north = _core.ExercisesRootFolder["North"];
+
+			Assert.ThrowsAny<System.Exception>(() => north.Move(exercise, _core.ExercisesRootFolder["South"]));
+			Assert.Same(exercise, north["Twins"]);
+			Assert.Equal("Type the Word", ReadExercise(north.DirPath, "Twins").ActivityName);
+		}
+
+		[Fact]
+		public void RenamedTextListStillFindsItsPictures()
+		{
+			_core.TextListRootDir.CreateNew("Pets");
+			AFolder<TextList> pets = _core.TextListRootDir["Pets"];
+			TextList list = new TextList();
+			FKTextInfo cat = new FKTextInfo();
+			cat.Text = "cat";
+			cat.Picture = new Bitmap(4, 4);
+			list.Items.Add(cat);
+			list.WriteXmlFile(Path.Combine(pets.DirPath, "Pet.textlist"));
+			pets.LoadFiles();
+
+			pets.Rename(pets["Pet"], "Dog");
+			Assert.Equal(4, pets["Dog"].Items.Single().Picture.Width);
+		}
+
+		[Fact]
+		public void LanguageWithAnUnreadableInfoFileIsSkipped()
+		{
+			string locales = _folders[FirstKeysFolderIds.ExerciseLocaleFolder];
+			Directory.CreateDirectory(Path.Combine(locales, "XX"));
+			File.WriteAllText(Path.Combine(locales, "XX", "info.xml"), "<Other/>");
+
+			Assert.Equal(new[] { "EN-GB" }, new LanguageInfoList().LoadAll(locales).Select(l => l.Name));
 		}
 
 		[Fact]

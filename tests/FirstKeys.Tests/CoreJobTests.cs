@@ -86,8 +86,11 @@ namespace FirstKeys.Tests
 			Assert.Equal("Type the Word", ReadExercise(root["Spring"].DirPath, "My Pets").ActivityName);
 
 			root.CreateNew("Summer");
+			bool sourceChanged = false;
+			root["Spring"].Changed += (sender, e) => sourceChanged = true;
 			root["Spring"].Move(exercise, root["Summer"]);
 			Assert.False(root["Spring"].ContainsName("My Pets"));
+			Assert.True(sourceChanged);
 
 			root.Rename(root["Summer"], "Autumn");
 			Assert.Same(exercise, root["Autumn"]["My Pets"]);
@@ -115,6 +118,11 @@ namespace FirstKeys.Tests
 			Assert.Equal("hen", text.Text);
 			Assert.Equal(new[] { true, false, true }, text.IsGap);
 			Assert.Equal(2, text.Picture.Width);
+
+			back.WriteXmlFile(Path.Combine(farm.DirPath, "Barn.textlist"));
+			TextList again = new TextList();
+			again.ReadXmlFile(Path.Combine(farm.DirPath, "Barn.textlist"));
+			Assert.Equal(2, again.Items.Single().Picture.Width);
 		}
 
 		[Fact]

@@ -364,6 +364,10 @@ namespace FirstKeysCore.FolderManager
         /// <param name="folder"></param>
         public void Move(T item, AFolder<T> folder)
         {
+            // A name already in the target is refused before anything is removed or deleted here.
+            if (folder.ContainsName(item.Name))
+                throw new Exception("Textlist already exists");
+
             List<Exercises.Exercise> exercisesUsingTL = new List<Exercises.Exercise>();
             if (item is TextLists.TextList)
             {
@@ -378,9 +382,10 @@ namespace FirstKeysCore.FolderManager
             // Remove from the old storage
             _items.Remove(item);
 
-            // The file is deleted before the target Add runs; if the name already exists there,
-            // Add throws and the item is left in neither folder.
+            // The file is deleted before the target Add runs; the name was checked free above.
             Util.FileOps.FilePath(_dirInfo.FullName, item.Name, item.Extension).Delete();
+
+            OnChanged();
 
             // Store in the new location
             item.FolderName = folder.Name;

@@ -11,8 +11,9 @@ namespace FirstKeysCore.GapFinder
         public bool[] FindGaps(ITextInfo info, List<string> gapList)
         {   
             var gap = new bool[info.Text.Length];
-            // Throws IndexOutOfRangeException on empty text.
-            gap[0] = HelperMethods.IsValidGap(info.Text[0]);
+            // An empty text has no gaps.
+            if (gap.Length > 0)
+                gap[0] = HelperMethods.IsValidGap(info.Text[0]);
             return gap;
         }
     }

@@ -13,12 +13,11 @@ namespace FirstKeysCore.GapFinder
                 // Only gap strings made entirely of letters are used; others are skipped.
                 if (HelperMethods.IsValidGap(g))
                 {
-                    // Replaced characters become '-', so a '-' already in the text is also marked
-                    // as a gap.
-                    var text = info.Text.ToLower().Replace(g.ToLower(),new string('-', g.Length));
+                    // Replaced characters become '\0', which no text holds, so only they are marked.
+                    var text = info.Text.ToLower().Replace(g.ToLower(),new string('\0', g.Length));
                     for(var index = 0;index<info.Text.Length;index++)
                     {
-                        if (text[index] == '-')
+                        if (text[index] == '\0')
                         {
                             gap[index] = true;
                         }

@@ -231,6 +231,8 @@ namespace FirstKeysCore.TextListLanguageInfo
             catch (Exception ex)
             {
                 ErrorLog.WriteEntry("Unable to validate xml against schema: "+file.FullName, ex, EventLogEntryType.Error);
+                // A file that cannot be loaded is rethrown, so LoadKeyboardLayout gives null.
+                throw new Exception("Problem loading xml file: " + file.FullName, ex);
             }
 
             try

@@ -88,9 +88,8 @@ namespace FirstKeysCore.TextListLanguageInfo
                 ret.Name = name.ToUpper();
                 try
                 {
-                    // ReadXmlFile returns null if reading the values fails, and the lines below
-                    // would then throw on ret.
-                    ret = ReadXmlFile(Path.Combine(pathname, "info.xml"), ret);
+                    // ReadXmlFile returns null if reading the values fails; ret is then kept.
+                    ret = ReadXmlFile(Path.Combine(pathname, "info.xml"), ret) ?? ret;
                 }
                 catch (Exception e)
                 {
@@ -244,9 +243,8 @@ namespace FirstKeysCore.TextListLanguageInfo
                     if (line.Contains("="))
                     {
                         string[] data = line.Split(new char[] { '=' }, 2);
-                        // A repeated key throws, which discards every exception read from this
-                        // file.
-                        ret.Add(data[0], data[1]);
+                        // A repeated key takes the value of its last line.
+                        ret[data[0]] = data[1];
                     }
                     line = Reader.ReadLine();
                     if (line != null)

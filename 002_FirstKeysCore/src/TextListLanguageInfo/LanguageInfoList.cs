@@ -33,20 +33,20 @@ namespace FirstKeysCore.TextListLanguageInfo
         /// </summary>
         public LanguageInfoList LoadAll(string directoryPath)
         {
-            LanguageInfoList ret = new LanguageInfoList();
+            LanguageInfoList ret = this;
 
             DirectoryInfo dirRoot = new DirectoryInfo(directoryPath);
             foreach (DirectoryInfo dir in dirRoot.GetDirectories())
             {
                 if (File.Exists(Path.Combine(dir.FullName, "info.xml")))
                 {
-                    // LoadInfo can return null, and this line would then throw on ret2.Keyboards.
+                    // LoadInfo returns null when the folder has gone, and that language is skipped.
                     LanguageInfo ret2 = LanguageInfo.LoadInfo(dir.FullName, dir.Name);
-                    if (ret2.Keyboards != null && ret2.Translations != null)
+                    if (ret2 != null && ret2.Keyboards != null && ret2.Translations != null)
                     {
                         _list.Add(ret2);
                     }
-                    ErrorLog.WriteEntry("Entered a new language info: " + ret2.Name, System.Diagnostics.EventLogEntryType.Information);
+                    ErrorLog.WriteEntry("Entered a new language info: " + dir.Name, System.Diagnostics.EventLogEntryType.Information);
                 }
             }
             return ret;

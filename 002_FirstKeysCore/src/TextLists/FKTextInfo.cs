@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.Drawing;
+using System.IO;
 using FirstKeysCore.Util;
 
 namespace FirstKeysCore.TextLists
@@ -82,9 +83,9 @@ namespace FirstKeysCore.TextLists
                 {
                     throw new InvalidOperationException("Picture location is not currently oldFolderName.");
                 }
-                // Every occurrence of the old name in the path is replaced, not just the folder
-                // part.
-                _zipFileName = _zipFileName.Replace(oldFolderName, newFolderName);
+                // Only the folder part of the path changes.
+                string folderPath = Path.GetDirectoryName(_zipFileName);
+                _zipFileName = Path.Combine(Path.Combine(Path.GetDirectoryName(folderPath), newFolderName), Path.GetFileName(_zipFileName));
             }
         }
 
@@ -107,7 +108,8 @@ namespace FirstKeysCore.TextLists
                 {
                     throw new InvalidOperationException("Picture location is not currently oldTextListName.");
                 }
-                _zipFileName = _zipFileName.Replace(oldTextListName, newTextListName);
+                // Only the file name changes; the list's file is named after the list.
+                _zipFileName = Path.Combine(Path.GetDirectoryName(_zipFileName), newTextListName + Path.GetExtension(_zipFileName));
             }
         }
 
@@ -119,7 +121,7 @@ namespace FirstKeysCore.TextLists
                 {
                     // Returns a new copy, so callers own and must dispose what they receive and
                     // the stored image stays intact.
-                    return _picture.GetThumbnailImage(_picture.Width, _picture.Height, null, IntPtr.Zero);
+                    return new Bitmap(_picture);
                 }
 
                 if (string.IsNullOrEmpty(_zipFileName) ||

@@ -180,12 +180,15 @@ namespace FirstKeysCore.TextLists
 
         /// <summary>
         /// The old file is deleted first because every part is then appended into the zip one by
-        /// one; index.xml is added last.
+        /// one; index.xml is added last. Pictures still read from that file are taken into memory
+        /// before it is deleted.
         /// </summary>
         public void WriteXmlFile(string filename)
         {
             if (File.Exists(filename))
             {
+                foreach (ITextInfo text in _items)
+                    text.Picture = text.Picture;
                 File.Delete(filename);
             }
 
@@ -207,13 +210,17 @@ namespace FirstKeysCore.TextLists
                 XmlElement textInfoNode = xmlDocIndex.CreateElement("TextInfo");
 
                 WriteXmlNodes.WriteValue(xmlDocIndex, textInfoNode, "Text", item.Text);
-                if (item.Picture != null)
+                // The getter hands out a new image each time, so it is read once and disposed.
+                using (System.Drawing.Image picture = item.Picture)
                 {
-                    // Each picture gets a fresh random name on every save, so names are not stable
-                    // between saves.
-                    string picName = Path.GetFileNameWithoutExtension(Path.GetRandomFileName()) + ".jpg";
-                    ZipHelper.AddToZip(item.Picture, filename, picName);
-                    WriteXmlNodes.WriteValue(xmlDocIndex, textInfoNode, "PicName", picName);
+                    if (picture != null)
+                    {
+                        // Each picture gets a fresh random name on every save, so names are not
+                        // stable between saves.
+                        string picName = Path.GetFileNameWithoutExtension(Path.GetRandomFileName()) + ".jpg";
+                        ZipHelper.AddToZip(picture, filename, picName);
+                        WriteXmlNodes.WriteValue(xmlDocIndex, textInfoNode, "PicName", picName);
+                    }
                 }
 
                 WriteXmlNodes.WriteValue(xmlDocIndex, textInfoNode, "IsGap", item.IsGap);

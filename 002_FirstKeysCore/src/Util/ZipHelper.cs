@@ -114,8 +114,10 @@ namespace FirstKeysCore.Util
 
                 PackagePart packagePart = package.GetPart(partUri);
 
+                // The image is copied, since one made by FromStream needs its stream while in use.
                 using (Stream packagePartStream = packagePart.GetStream())
-                    image = Image.FromStream(packagePartStream);
+                using (Image streamImage = Image.FromStream(packagePartStream))
+                    image = new Bitmap(streamImage);
             }
 
             return image;
