@@ -19,9 +19,11 @@ namespace SymbolFinder
 
         public static Image DownloadImage(string address)
         {
+            // The image is copied, since one made by FromStream needs its stream while in use.
             using (Stream stream = _client.OpenRead(address))
+            using (Image streamImage = Image.FromStream(stream))
             {
-                return Image.FromStream(stream);
+                return new Bitmap(streamImage);
             }
         }
 

@@ -18,18 +18,18 @@ namespace SymbolFinder
 				return;
 			}
 
-			// Creating an event source can fail without enough rights. In that case the entry is
-			// dropped rather than written.
-			if (!EventLog.SourceExists("First Keys"))
+			// Looking up or creating an event source can fail without enough rights. In that case
+			// the entry is dropped rather than written.
+			try
 			{
-				try
+				if (!EventLog.SourceExists("First Keys"))
 				{
 					EventLog.CreateEventSource("First Keys", "Application");
 				}
-				catch
-				{
-					return;
-				}
+			}
+			catch
+			{
+				return;
 			}
 
 			try

@@ -107,12 +107,14 @@ namespace SymbolFinder
                 }
                 catch (Exception e)
                 {
+                    symbolImages.ForEach(image => image.Dispose());
                     throw new SystemException("Failed to composite symbol.", e);
                 }
 
 
                 if (symbolPartImage == null)
                 {
+                    symbolImages.ForEach(image => image.Dispose());
                     throw new SystemException("Symbol does not have an image.");
                 }
                 symbolImages.Add(symbolPartImage);

@@ -57,7 +57,7 @@ namespace SymbolFinder
             // Without a top part, topSize stays 0x0, so the bar is drawn from y 0.
             if (topImage == null)
             {
-                barSize = new Size(barImage.Width * ( barImage.Height / 250 ) , 250);
+                barSize = new Size((int)(barImage.Width * (250f / barImage.Height)), 250);
                 topSize = new Size(0, 0);
             }
             else

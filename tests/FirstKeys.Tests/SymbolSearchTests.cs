@@ -1,8 +1,11 @@
 using System;
 using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using clbridgelinkerLib;
 using SymbolFinder;
 using SymbolFinder.Taltenia;
 using Symbolisation;
@@ -61,6 +64,48 @@ namespace FirstKeys.Tests
 			Image image = _linker.FindSymbols("fish", language.WG5)[0].Image;
 
 			Assert.Equal(new Size(250, 250), image.Size);
+		}
+
+		[Fact]
+		public void ShortMainPartIsScaledToTheFullHeight()
+		{
+			Image image = SymbolCompositor.GetPng(new symbol { main = "bar.png" }, new HalfHeightLinker());
+
+			Assert.Equal(new Size(200, 250), image.Size);
+		}
+
+		/// <summary>
+		/// A linker that answers every part with a 100x125 picture, below the 250 it is asked for.
+		/// </summary>
+		private class HalfHeightLinker : IBridgeLinker
+		{
+			public void Initialize(string[] args, string module, out uint soapPort)
+			{
+				throw new NotSupportedException();
+			}
+
+			public void GetKnownDirectoryPath(string id, out string path)
+			{
+				throw new NotSupportedException();
+			}
+
+			public void SpeakText(string text, string lang, string gender)
+			{
+				throw new NotSupportedException();
+			}
+
+			public void GetSymbolPNG(string path, uint maxWidth, uint maxHeight, out uint width, out uint height, out uint result, out Array bytes)
+			{
+				using (Bitmap part = new Bitmap(100, 125))
+				using (MemoryStream stream = new MemoryStream())
+				{
+					part.Save(stream, ImageFormat.Png);
+					bytes = stream.ToArray();
+				}
+				width = 100;
+				height = 125;
+				result = 0;
+			}
 		}
 	}
 }

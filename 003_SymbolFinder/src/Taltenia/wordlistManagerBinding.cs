@@ -331,7 +331,7 @@ namespace SymbolFinder.Taltenia
             this.insertWordlistEntryCompleted(this, new insertWordlistEntryCompletedEventArgs(invokeCompletedEventArgs.Results, invokeCompletedEventArgs.Error, invokeCompletedEventArgs.Cancelled, invokeCompletedEventArgs.UserState));
          }
       }
-      [SoapDocumentMethod("https://ws.alvenia.com/wordlistManager/removeWordlistEntry", Use=SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Bare)][return: XmlElement("updateWordlistEntryResponse", Namespace="http://www.taltenia.com/taltenia")]
+      [SoapDocumentMethod("https://ws.alvenia.com/wordlistManager/updateWordlistEntry", Use=SoapBindingUse.Literal, ParameterStyle=SoapParameterStyle.Bare)][return: XmlElement("updateWordlistEntryResponse", Namespace="http://www.taltenia.com/taltenia")]
       public string updateWordlistEntry([XmlElement(Namespace="http://www.taltenia.com/taltenia")] updateWordlistEntryRequest updateWordlistEntryRequest)
       {
          object[] results = this.Invoke("updateWordlistEntry", new object[]
