@@ -130,11 +130,11 @@ namespace FirstKeysGui.Certificate
           timestamp = DateTime.Now;
         }
 
-        // Long date plus hour and minutes, both formatted by the application's chosen culture
-        // rather than the thread culture.
+        // Long date plus the 24-hour hour and minutes, both formatted by the application's chosen
+        // culture rather than the thread culture.
         return timestamp.ToString("D", App.Localization.FormatProvider)
           + " "
-          + timestamp.ToString("h:mm", App.Localization.FormatProvider);
+          + timestamp.ToString("H:mm", App.Localization.FormatProvider);
       }
     }
 
@@ -252,6 +252,7 @@ namespace FirstKeysGui.Certificate
     public void PrintCertificate(FrameworkElement visual)
     {
       ErrorLog.WriteEntry("Printing certificate...", EventLogEntryType.Information);
+      Transform origTransform = null;
       try
       {
         this._certificatePrinted = true;
@@ -274,7 +275,7 @@ namespace FirstKeysGui.Certificate
 
         // The on-screen transform is saved so the window can be restored once the scaled copy has
         // been sent.
-        Transform origTransform = visual.LayoutTransform;
+        origTransform = visual.LayoutTransform;
         visual.LayoutTransform = new ScaleTransform(scale, scale);
 
         Size sz = new Size(printCapabilities.PageImageableArea.ExtentWidth, printCapabilities.PageImageableArea.ExtentHeight);
@@ -292,6 +293,13 @@ namespace FirstKeysGui.Certificate
       catch (Exception ex)
       {
         ErrorLog.WriteEntry("Error printing certificate.", ex, EventLogEntryType.Warning);
+        // A failed print restores the on-screen layout and can be tried again.
+        if (origTransform != null)
+        {
+          visual.LayoutTransform = origTransform;
+          visual.UpdateLayout();
+        }
+        this._certificatePrinted = false;
       }
     }
 

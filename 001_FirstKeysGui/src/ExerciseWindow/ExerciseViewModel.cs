@@ -240,11 +240,14 @@ namespace FirstKeysGui.ExerciseWindow
 
                     BrushConverter myBrushConverter = new BrushConverter();
                     // The keyboard's colour strings must be in a form BrushConverter accepts, or
-                    // this throws.
-                    _keyboardLayoutViewModel.HintBrush =
-                        (Brush)myBrushConverter.ConvertFromString(CurrentExercise.Keyboard.HintColour);
-                    _keyboardLayoutViewModel.HighlightBrush =
-                        (Brush)myBrushConverter.ConvertFromString(CurrentExercise.Keyboard.HighlightColour);
+                    // this throws. Without a keyboard there are no colours to set.
+                    if (CurrentExercise.Keyboard != null)
+                    {
+                        _keyboardLayoutViewModel.HintBrush =
+                            (Brush)myBrushConverter.ConvertFromString(CurrentExercise.Keyboard.HintColour);
+                        _keyboardLayoutViewModel.HighlightBrush =
+                            (Brush)myBrushConverter.ConvertFromString(CurrentExercise.Keyboard.HighlightColour);
+                    }
                 }
 
                 // Every read reapplies the current hint, so raising a change for KeyboardLayout is

@@ -274,7 +274,7 @@ namespace FirstKeysGui.FolderList
 
             if (path.StartsWith("$(SharedDesktop)"))
             {
-                return path.Replace("$(SharedDesktop)", Environment.GetFolderPath(Environment.SpecialFolder.Desktop));
+                return path.Replace("$(SharedDesktop)", Environment.GetFolderPath(Environment.SpecialFolder.CommonDesktopDirectory));
             }
 
             FirstKeysCore.ErrorLog.WriteEntry("Unknown placeholder in folder path: " + path, EventLogEntryType.Warning);

@@ -74,8 +74,9 @@ namespace FirstKeysGui.ListEditor
 
     ~ListEditorViewModel()
     {
+      // A throw here would end the process from the finalizer thread, so it is only logged.
       if (Count != 0)
-        throw new InvalidOperationException("You must remove the text list before destructing this object.");
+        ErrorLog.WriteEntry("You must remove the text list before destructing this object.", EventLogEntryType.Warning);
 
       UnRegisterCommands();
 

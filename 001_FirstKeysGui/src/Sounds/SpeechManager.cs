@@ -23,7 +23,8 @@ namespace FirstKeysGui.Sounds
                 if (languageInfo == null)
                 {
                     ErrorLog.WriteEntry("Speak prompt: " + prompt, EventLogEntryType.Information);
-                    App.AlveniaBridgeLinker.SpeakText(prompt, languageInfo.SymbolSearchName, "M");   
+                    // Without language info the core's default symbol-search language is used.
+                    App.AlveniaBridgeLinker.SpeakText(prompt, "English_UK", "M");   
                 }
                 else
                 {

@@ -342,8 +342,8 @@ namespace FirstKeysGui.ListEditor.PictureBrowser
 			try
 			{
 				// A cancelled run applies nothing and falls through to the restart, which picks up
-				// the new folder.
-				if (!e.Cancelled)
+				// the new folder. A cancel asked for after the run's last check counts as well.
+				if (!e.Cancelled && !_browseWorker.CancellationPending)
 				{
 					// A boolean result is only ever true here, meaning every picture has been
 					// loaded.

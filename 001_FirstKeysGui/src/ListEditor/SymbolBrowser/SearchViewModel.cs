@@ -229,10 +229,11 @@ namespace FirstKeysGui.ListEditor.SymbolBrowser
 							e.Result = true;
 						}
 
-						// A pending cancellation drops this lookup's list; the search stays
-						// invalid unless the lookup returned null.
+						// A pending cancellation drops this lookup's list and marks the run
+						// cancelled, so the completion handler starts the search again.
 						if (_searchWorker.CancellationPending)
 						{
+							e.Cancel = true;
 							return;
 						}
 						e.Result = symbols;

@@ -19,12 +19,13 @@ namespace FirstKeysGui.StudentWindow.SelectUser
         throw new ArgumentNullException();
 
       _user = user;
-      _user.AvatarChanged += new EventHandler(AvatarChanged);
+      // Held weakly, so the longer-lived user does not keep this view model alive.
+      System.Windows.WeakEventManager<IUser, EventArgs>.AddHandler(_user, "AvatarChanged", AvatarChanged);
     }
 
     /// <summary>
-    /// Detaches the avatar handler. A new delegate instance matches the one attached in the
-    /// constructor.
+    /// Runs once the list lets this view model go, since the user holds the avatar handler only
+    /// weakly; no strong handler is left to detach.
     /// </summary>
     ~UserViewModel()
     {

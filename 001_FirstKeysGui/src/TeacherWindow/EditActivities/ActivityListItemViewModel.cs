@@ -23,7 +23,7 @@ namespace FirstKeysGui.TeacherWindow.EditActivities
         {
             // Check the parameter.
             if (activity == null)
-                throw new NullReferenceException("activity");
+                throw new ArgumentNullException("activity");
 
             _activity = activity;
         }

@@ -169,6 +169,12 @@ namespace FirstKeysGui.TeacherWindow.EditActivities
                 {
                     return;
                 }
+                // The same name check as copy and rename, before anything is added.
+                if (!App.FKCore.Activities.IsNameValid(activityName))
+                {
+                    MessageBox.Show(App.Localization.GetTranslation(FirstKeysGui.Localization.General.InvalidNamePrompt), App.Localization.GetTranslation(FirstKeysGui.Localization.General.InvalidNameTitle), MessageBoxButton.OK, MessageBoxImage.Hand);
+                    return;
+                }
                 
                 newActivity = App.FKCore.Activities.CreateNew();
                 newActivity.Name = activityName;

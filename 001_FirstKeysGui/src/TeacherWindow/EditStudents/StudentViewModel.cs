@@ -8,6 +8,7 @@ using FirstKeysCore.FolderList;
 using FirstKeysCore.Reports;
 using FirstKeysCore.Users;
 using FirstKeysGui.Utils.SynchronizationContextCollection;
+using System.Windows;
 using System.Windows.Data;
 using System.ComponentModel;
 
@@ -36,10 +37,10 @@ namespace FirstKeysGui.TeacherWindow.EditStudents
         throw new ArgumentNullException("user");
       }
       _user = user;
-      // These handlers refresh the reports or re-notify Avatar when the user changes. The
-      // finalizer detaches them again.
-      _user.ReportsChanged += ReportListChanged;
-      _user.AvatarChanged += AvatarChanged;
+      // These handlers refresh the reports or re-notify Avatar when the user changes. They are
+      // held weakly, so the longer-lived user does not keep this view model alive.
+      WeakEventManager<IUser, EventArgs>.AddHandler(_user, "ReportsChanged", ReportListChanged);
+      WeakEventManager<IUser, EventArgs>.AddHandler(_user, "AvatarChanged", AvatarChanged);
       CollectionViewSource.GetDefaultView(_reports).CurrentChanged += Reports_CurrentChanged;
       // The sort is set on the default view, not on the collection. Bindings see the newest report
       // first while _reports keeps the order items were added.
