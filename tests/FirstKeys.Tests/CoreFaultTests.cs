@@ -87,8 +87,8 @@ namespace FirstKeys.Tests
 		[Fact]
 		public void RenamedTextListStillFindsItsPictures()
 		{
-			_core.TextListRootDir.CreateNew("Pets");
-			AFolder<TextList> pets = _core.TextListRootDir["Pets"];
+			_core.TextListRootDir.CreateNew("Pet");
+			AFolder<TextList> pets = _core.TextListRootDir["Pet"];
 			TextList list = new TextList();
 			FKTextInfo cat = new FKTextInfo();
 			cat.Text = "cat";
@@ -97,6 +97,8 @@ namespace FirstKeys.Tests
 			list.WriteXmlFile(Path.Combine(pets.DirPath, "Pet.textlist"));
 			pets.LoadFiles();
 
+			_core.TextListRootDir.Rename(pets, "Den");
+			Assert.Equal(4, pets["Pet"].Items.Single().Picture.Width);
 			pets.Rename(pets["Pet"], "Dog");
 			Assert.Equal(4, pets["Dog"].Items.Single().Picture.Width);
 		}
