@@ -1,4 +1,3 @@
-using System.Drawing;
 using System.IO;
 using System.Linq;
 using FirstKeysCore.Activities;
@@ -55,16 +54,8 @@ namespace FirstKeys.Tests
 		[Fact]
 		public void MovedTextListKeepsItsPictures()
 		{
-			_core.TextListRootDir.CreateNew("Zoo");
+			AFolder<TextList> zoo = AddPictureList("Zoo", "Lions", 3);
 			_core.TextListRootDir.CreateNew("Park");
-			AFolder<TextList> zoo = _core.TextListRootDir["Zoo"];
-			TextList list = new TextList();
-			FKTextInfo lion = new FKTextInfo();
-			lion.Text = "lion";
-			lion.Picture = new Bitmap(3, 3);
-			list.Items.Add(lion);
-			list.WriteXmlFile(Path.Combine(zoo.DirPath, "Lions.textlist"));
-			zoo.LoadFiles();
 
 			zoo.Move(zoo["Lions"], _core.TextListRootDir["Park"]);
 			TextList back = new TextList();
@@ -87,15 +78,7 @@ namespace FirstKeys.Tests
 		[Fact]
 		public void RenamedTextListStillFindsItsPictures()
 		{
-			_core.TextListRootDir.CreateNew("Pet");
-			AFolder<TextList> pets = _core.TextListRootDir["Pet"];
-			TextList list = new TextList();
-			FKTextInfo cat = new FKTextInfo();
-			cat.Text = "cat";
-			cat.Picture = new Bitmap(4, 4);
-			list.Items.Add(cat);
-			list.WriteXmlFile(Path.Combine(pets.DirPath, "Pet.textlist"));
-			pets.LoadFiles();
+			AFolder<TextList> pets = AddPictureList("Pet", "Pet", 4);
 
 			_core.TextListRootDir.Rename(pets, "Den");
 			Assert.Equal(4, pets["Pet"].Items.Single().Picture.Width);

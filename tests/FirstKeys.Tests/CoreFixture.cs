@@ -1,9 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using FirstKeysCore;
 using FirstKeysCore.Exercises;
 using FirstKeysCore.FolderList;
+using FirstKeysCore.FolderManager;
+using FirstKeysCore.TextLists;
 using FirstKeysCore.Users;
 using Xunit;
 
@@ -103,6 +106,24 @@ namespace FirstKeys.Tests
 			exercise.SetTextListName("Animals", "First Words");
 			_core.ExercisesRootFolder[folder].Add(exercise);
 			return exercise;
+		}
+
+		/// <summary>
+		/// A new folder holding one list, written to disk and loaded from it, whose one word has a
+		/// square picture of the given size.
+		/// </summary>
+		protected AFolder<TextList> AddPictureList(string folderName, string name, int size)
+		{
+			_core.TextListRootDir.CreateNew(folderName);
+			AFolder<TextList> folder = _core.TextListRootDir[folderName];
+			TextList list = new TextList();
+			FKTextInfo word = new FKTextInfo();
+			word.Text = "cat";
+			word.Picture = new Bitmap(size, size);
+			list.Items.Add(word);
+			list.WriteXmlFile(Path.Combine(folder.DirPath, name + ".textlist"));
+			folder.LoadFiles();
+			return folder;
 		}
 
 		protected static Exercise ReadExercise(string folder, string name)
