@@ -216,16 +216,16 @@ namespace SymbolFinder
 		/// <summary>
 		/// Extracts the cmaps from the cml.
 		/// </summary>
-		private List<cmap> ExtractCmapsFromCml(cml cml_result)
+		private List<cmap> ExtractCmapsFromCml(cml cmlResult)
 		{
 			// Walks paragraphs, then sentences, then items. Maps inside alternative lists are
 			// added alongside plain maps, so one word can contribute several. A CML without a body
 			// gives an empty list, not null.
 			List<cmap> maps = new List<cmap>();
 
-			if (cml_result.body != null)
+			if (cmlResult.body != null)
 			{
-				foreach (cp para in cml_result.body.Items)
+				foreach (cp para in cmlResult.body.Items)
 				{
 					foreach (cs sent in para.cs)
 					{
@@ -374,7 +374,7 @@ namespace SymbolFinder
 
 
 		/// <summary>
-		/// Compares two seach results to see if they're the same
+		/// Compares two search results to see if they're the same
 		/// </summary>
 		private bool SearchResultsIdentical(SearchResult searchResultA, SearchResult searchResultB)
 		{

@@ -29,7 +29,7 @@ namespace SymbolFinder
 				throw new ArgumentNullException("bridgeLinker");
 			}
 
-			Image barImage, topImage, leftImage, rightImage, topLeftImage, topRightImage, bottomLeftImage, bottomRightImage; ;
+			Image barImage, topImage, leftImage, rightImage, topLeftImage, topRightImage, bottomLeftImage, bottomRightImage;
 			try
 			{
 				// Every part is requested with a height cap of 250, the height of the combined

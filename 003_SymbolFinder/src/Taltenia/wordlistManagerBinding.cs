@@ -38,7 +38,7 @@ namespace SymbolFinder.Taltenia
             this.useDefaultCredentialsSetExplicitly = true;
          }
       }
-      public string Url
+      public new string Url
       {
          get
          {
@@ -53,7 +53,7 @@ namespace SymbolFinder.Taltenia
             base.Url = value;
          }
       }
-      public bool UseDefaultCredentials
+      public new bool UseDefaultCredentials
       {
          get
          {
