@@ -420,7 +420,7 @@ namespace FirstKeysGui.ListEditor
           // The core entry is matched by its Name against the view model's LangId.
           var result = App.FKCore.TextListLangInfoList.FirstOrDefault(l => l.Name == selectedViewModel.LangId);
           if (result != null)
-            _searchViewModel.SetLangauge(result.SymbolSearchName);
+            _searchViewModel.SetLanguage(result.SymbolSearchName);
         }
       }
       catch (Exception ex)

@@ -65,7 +65,7 @@ namespace FirstKeysGui.ListEditor.SymbolBrowser
 		/// </summary>
 		/// <param name="languageName">The language enumeration name.</param>
 		/// <returns>True on success, false if the language is not known.</returns>
-		public bool SetLangauge(string languageName)
+		public bool SetLanguage(string languageName)
 		{
 			bool success = false;
 			// Enum.IsDefined with a string needs an exact, case-sensitive member name; null or any
