@@ -7,7 +7,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises.FolderDetail
 	/// </summary>
 	public class FolderViewModel
 	{
-		private string _dispayName;
+		private string _displayName;
 		private string _path;
 
 		public FolderViewModel(string path)
@@ -20,11 +20,11 @@ namespace FirstKeysGui.TeacherWindow.EditExercises.FolderDetail
 			_path = path.TrimEnd(System.IO.Path.DirectorySeparatorChar);
 
 			string parentPath = null;
-			FirstKeysGui.Utils.TextListHelper.SplitName(_path, out parentPath, out _dispayName);
+			FirstKeysGui.Utils.TextListHelper.SplitName(_path, out parentPath, out _displayName);
 
 			// An empty name falls back to the translated text list title.
-			if(_dispayName.Length == 0)
-				_dispayName = App.Localization.GetTranslation(Localization.TeacherWindow.TextListTitle);
+			if(_displayName.Length == 0)
+				_displayName = App.Localization.GetTranslation(Localization.TeacherWindow.TextListTitle);
 		}
 
 		/// <summary>
@@ -32,7 +32,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises.FolderDetail
 		/// </summary>
 		public string DisplayName
 		{
-			get { return _dispayName; }
+			get { return _displayName; }
 		}
 
 		/// <summary>

@@ -8,7 +8,7 @@ namespace FirstKeysGui.TeacherWindow.EditTextLists.FolderDetail
 	/// </summary>
 	public class FolderViewModel
 	{
-		private string _dispayName;
+		private string _displayName;
 		private string _path;
 
 		public FolderViewModel(string path)
@@ -21,12 +21,12 @@ namespace FirstKeysGui.TeacherWindow.EditTextLists.FolderDetail
 			_path = path.TrimEnd(System.IO.Path.DirectorySeparatorChar);
 
 			string parentPath = null;
-			TextListHelper.SplitName(_path, out parentPath, out _dispayName);
+			TextListHelper.SplitName(_path, out parentPath, out _displayName);
 
 			// An empty name falls back to a fixed, untranslated title, unlike the exercises folder
 			// view.
-			if(_dispayName.Length == 0)
-				_dispayName = "Text Lists";
+			if(_displayName.Length == 0)
+				_displayName = "Text Lists";
 		}
 
 		/// <summary>
@@ -34,7 +34,7 @@ namespace FirstKeysGui.TeacherWindow.EditTextLists.FolderDetail
 		/// </summary>
 		public string DisplayName
 		{
-			get { return _dispayName; }
+			get { return _displayName; }
 		}
 
 		/// <summary>
