@@ -170,11 +170,11 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
             // This returns null when the selection is not an exercise.
             get
             {
-                Exercise ex = SelectedExercise;
+                Exercise exercise = SelectedExercise;
                 // Each read builds a new ExerciseViewModel. Every PropertyChanged raised for this
                 // property therefore hands the bindings a fresh object tied to the current
                 // selection.
-                return ex == null ? null : new ExerciseViewModel(ex);
+                return exercise == null ? null : new ExerciseViewModel(exercise);
             }
         }
         #endregion
@@ -636,19 +636,19 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
                     new List<SelectActivity.ActivityListItem>();
                 foreach (IActivity activity in App.FKCore.Activities)
                 {
-                    // An activity starts disabled and is enabled only when it reports zero gapped
-                    // items for this exercise's text list. If the exercise has no text list, every
-                    // activity is listed but all are disabled.
-                    bool enabled = false;
+                    // An activity is greyed out only when it reports zero gapped items for this
+                    // exercise's text list. If the exercise has no text list, every activity is
+                    // listed and none is greyed out.
+                    bool greyedOut = false;
                     // Arktiviteter med "Hullord" (Idx med -1) kan ikke bruges,
                     // fordi der ikke vil blive sorteret i filerne.
                     if (exercise.GetTextList() != null)
                     {
-                        enabled = activity.ItemsWithGaps(exercise.GetTextList()) == 0;
+                        greyedOut = activity.ItemsWithGaps(exercise.GetTextList()) == 0;
                     }
                     // Every activity is listed, including disabled ones, so the user can see all
                     // of them with unusable ones greyed out.
-                    availableActivities.Add(new SelectActivity.ActivityListItem(activity.Name, enabled));
+                    availableActivities.Add(new SelectActivity.ActivityListItem(activity.Name, greyedOut));
                 }
 
                 // A new dialog is created for each use and closed afterwards.
