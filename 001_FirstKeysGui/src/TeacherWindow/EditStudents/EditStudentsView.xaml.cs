@@ -155,8 +155,7 @@ namespace FirstKeysGui.TeacherWindow.EditStudents {
 
                 // Fill with up-to-date users
                 foreach (FirstKeysCore.Users.IUser student in App.FKCore.Users) {
-                    var sm = new StudentViewModel(student);
-                    this.Add(sm);
+                    this.Add(new StudentViewModel(student));
                 }
 
                 if (userToMaintainSelection != null) {
