@@ -123,12 +123,12 @@ namespace FirstKeysGui.FolderList
             string folderLocation = defaultIfMissing;
             try
             {
-                string temp = _bridgeLinker.GetFolderPath(folderIdentifier);
+                string manifestEntry = _bridgeLinker.GetFolderPath(folderIdentifier);
 
                 // A null result means the manifest has no entry for this key.
-                if (temp != null)
+                if (manifestEntry != null)
                 {
-                    folderLocation = ReplaceSpecialFolders(temp);
+                    folderLocation = ReplaceSpecialFolders(manifestEntry);
                 }
                 else
                 {
