@@ -26,16 +26,16 @@ namespace FirstKeysGui.Utils.BindableTextBlock
 																	// can belong to only one collection. Moving them
 																	// while enumerating ic would change ic during the
 																	// loop.
-																	IList<Inline> inls = new List<Inline>();
-																	foreach (Inline col in ic)
+																	IList<Inline> inlines = new List<Inline>();
+																	foreach (Inline inline in ic)
 																	{
-																		inls.Add(col);
+																		inlines.Add(inline);
 																	}
 
 																	element.Inlines.Clear();
-																	foreach (Inline col in inls)
+																	foreach (Inline inline in inlines)
 																	{
-																		element.Inlines.Add(col);
+																		element.Inlines.Add(inline);
 																	}
 																})));
 
