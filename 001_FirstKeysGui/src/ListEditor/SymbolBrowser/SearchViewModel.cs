@@ -175,7 +175,7 @@ namespace FirstKeysGui.ListEditor.SymbolBrowser
 		}
 
 		/// <summary>
-		/// Contains the logic for stopping and the search worker thread.
+		/// Contains the logic for stopping the search worker thread.
 		/// </summary>
 		private void StopSearchWorker()
 		{
@@ -340,7 +340,7 @@ namespace FirstKeysGui.ListEditor.SymbolBrowser
 		#region Constructors / Destructor
 
 		/// <summary>
-		/// Creates a default and initalized search view model.
+		/// Creates a default and initialized search view model.
 		/// </summary>
 		public SearchViewModel()
 		{
@@ -378,7 +378,7 @@ namespace FirstKeysGui.ListEditor.SymbolBrowser
 		//
 
 		/// <summary>
-		/// Placeholder for the command sink for sink for the few commands used by search view model.
+		/// Placeholder for the command sink for the few commands used by search view model.
 		/// </summary>
 		private readonly CommandSink _commandSink = new CommandSink();
 

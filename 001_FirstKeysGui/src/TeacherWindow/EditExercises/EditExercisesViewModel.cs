@@ -37,7 +37,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
 	//---------------------------------------------
 	public class EditExercisesViewModel : ICommandSink, INotifyPropertyChanged
 	{
-        // Comand bindings -- extended versions of standard WPF commands.
+        // Command bindings -- extended versions of standard WPF commands.
         // These are handled by the ICommandSink interface.
         #region static RoutedCommand CreateExerciseCommand
         /// <summary>
@@ -126,7 +126,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
         }
         #endregion
         //..
-        // Controls visability
+        // Controls visibility
         #region public bool IsExerciseSelected { get; }
         /// <summary>
         /// Gets if an exercise is currently selected.
@@ -332,7 +332,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
 		/// replacing the Model that WPF is already using, since we don't want to break that connection.
         /// </summary>
         /// <param name="sender">The object raising the event.</param>
-        /// <param name="e">Any additional eventarguments.</param>
+        /// <param name="e">Any additional event arguments.</param>
         private void SelectionChanged(object sender, EventArgs e)
         {
             try
@@ -360,12 +360,12 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
         /// Reorganises the internal data to reflect the treeview being reordered.
         /// </summary>
         /// <param name="sender">The object raising the event.</param>
-        /// <param name="e">Any additional eventarguments.</param>
+        /// <param name="e">Any additional event arguments.</param>
         private void ReorderItems(object sender, FolderTreeView.ReorderItemsEventArgs e)
         {
             try
             {
-                // Locate from item by it's old location.
+                // Locate from item by its old location.
                 AFolder<Exercise> srcFolder = App.FKCore.ExercisesRootFolder[e.SourceFolder];
                 // The exercise is looked up under its old folder before the move, because after
                 // the move it would no longer be found there.
@@ -388,7 +388,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
         }
         #endregion
         //..
-        // Comand Sink
+        // Command Sink
 		#region private void RegisterCommands()
 		/// <summary>
 		/// Register command handlers with the CommandSink instance.
@@ -566,7 +566,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
 
                 // run the content which allows the user to select a text list.
                 var result = dialog.ShowDialog();
-                // Caputre the result, once complete.
+                // Capture the result, once complete.
                 if (result == true &&
                     treeView.SelectedItemName.Contains('\\'))
                 {
@@ -664,7 +664,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
                 } );
                 if (thisActivity != null)
                 {
-                    // Make the collection view, also obtianed at this stage,
+                    // Make the collection view, also obtained at this stage,
                     // the current selection.
                     ICollectionView view = CollectionViewSource.GetDefaultView(availableActivities);
                     // The view's current item is what the dialog shows as selected when it opens.
@@ -672,7 +672,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
                 }
                 // run the dialog.
                 var result = dialog.ShowDialog();
-                // Caputre the result, once complete.
+                // Capture the result, once complete.
                 if (result == true)
                 {                
                     // CollectionViewSource.GetDefaultView returns the same view for the same
@@ -775,7 +775,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
                     return;
                 }
 
-                // Finial step: select the newly named exercise in the treeview.
+                // Final step: select the newly named exercise in the treeview.
                 _treeViewModel.SelectedItemName = folderTitle + '\\' + newname;
             }
             catch (Exception ex)
@@ -930,7 +930,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
         //..
 		#region public void DeleteFolder()
 		/// <summary>
-		/// Promptes the user to delete a folder.
+		/// Prompts the user to delete a folder.
 		/// </summary>
 		public void DeleteFolder()
 		{

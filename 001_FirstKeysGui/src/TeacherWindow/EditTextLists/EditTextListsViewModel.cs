@@ -389,7 +389,7 @@ namespace FirstKeysGui.TeacherWindow.EditTextLists
 				TextListHelper.SplitName(_treeViewModel.SelectedItemName, out folder, out name);
 				AFolder<TextList> afolder = App.FKCore.TextListRootDir[folder];
 
-				// promt to rename
+				// prompt to rename
 				string newName = name;
 				if (InputBox.ShowDialog(App.Localization.GetTranslation(TextLists.RenameTextListPrompt),
 				                        App.Localization.GetTranslation(TextLists.RenameTextListTitle),
@@ -444,7 +444,7 @@ namespace FirstKeysGui.TeacherWindow.EditTextLists
 				TextListHelper.SplitName(_treeViewModel.SelectedItemName, out folder, out name);
 				AFolder<TextList> afolder = App.FKCore.TextListRootDir[folder];
 
-				// promt to rename
+				// prompt to rename
 				string newName = name;
 				if (InputBox.ShowDialog(App.Localization.GetTranslation(TextLists.CopyTextListPrompt),
 				                        App.Localization.GetTranslation(TextLists.CopyTextListTitle),
@@ -613,7 +613,7 @@ namespace FirstKeysGui.TeacherWindow.EditTextLists
 			// get the result of the edits and save them
 			if (bResult)
 			{
-				// move editted data from VM to text list
+				// move edited data from VM to text list
 				textListCopy.Items.Clear();
 				foreach (TextInfoViewModel ti in lstEditorVM)
 				{
