@@ -179,7 +179,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
         }
         #endregion
         //..
-        #region public Folder_DetailViewModel SelectedFolderViewModel
+        #region public FolderDetail.FolderViewModel SelectedFolderViewModel
         /// <summary>
         /// Gets the view-model of the currently selected folder.
         /// </summary>
