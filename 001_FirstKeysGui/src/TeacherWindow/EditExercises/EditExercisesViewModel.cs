@@ -37,7 +37,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
 	//---------------------------------------------
 	public class EditExercisesViewModel : ICommandSink, INotifyPropertyChanged
 	{
-        // Comand bindings -- extended versions of standard WPF commands.
+        // Command bindings -- extended versions of standard WPF commands.
         // These are handled by the ICommandSink interface.
         #region static RoutedCommand CreateExerciseCommand
         /// <summary>
@@ -126,7 +126,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
         }
         #endregion
         //..
-        // Controls visability
+        // Controls visibility
         #region public bool IsExerciseSelected { get; }
         /// <summary>
         /// Gets if an exercise is currently selected.
@@ -170,16 +170,16 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
             // This returns null when the selection is not an exercise.
             get
             {
-                Exercise ex = SelectedExercise;
+                Exercise exercise = SelectedExercise;
                 // Each read builds a new ExerciseViewModel. Every PropertyChanged raised for this
                 // property therefore hands the bindings a fresh object tied to the current
                 // selection.
-                return ex == null ? null : new ExerciseViewModel(ex);
+                return exercise == null ? null : new ExerciseViewModel(exercise);
             }
         }
         #endregion
         //..
-        #region public Folder_DetailViewModel SelectedFolderViewModel
+        #region public FolderDetail.FolderViewModel SelectedFolderViewModel
         /// <summary>
         /// Gets the view-model of the currently selected folder.
         /// </summary>
@@ -332,7 +332,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
 		/// replacing the Model that WPF is already using, since we don't want to break that connection.
         /// </summary>
         /// <param name="sender">The object raising the event.</param>
-        /// <param name="e">Any additional eventarguments.</param>
+        /// <param name="e">Any additional event arguments.</param>
         private void SelectionChanged(object sender, EventArgs e)
         {
             try
@@ -360,12 +360,12 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
         /// Reorganises the internal data to reflect the treeview being reordered.
         /// </summary>
         /// <param name="sender">The object raising the event.</param>
-        /// <param name="e">Any additional eventarguments.</param>
+        /// <param name="e">Any additional event arguments.</param>
         private void ReorderItems(object sender, FolderTreeView.ReorderItemsEventArgs e)
         {
             try
             {
-                // Locate from item by it's old location.
+                // Locate from item by its old location.
                 AFolder<Exercise> srcFolder = App.FKCore.ExercisesRootFolder[e.SourceFolder];
                 // The exercise is looked up under its old folder before the move, because after
                 // the move it would no longer be found there.
@@ -388,7 +388,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
         }
         #endregion
         //..
-        // Comand Sink
+        // Command Sink
 		#region private void RegisterCommands()
 		/// <summary>
 		/// Register command handlers with the CommandSink instance.
@@ -566,7 +566,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
 
                 // run the content which allows the user to select a text list.
                 var result = dialog.ShowDialog();
-                // Caputre the result, once complete.
+                // Capture the result, once complete.
                 if (result == true &&
                     treeView.SelectedItemName.Contains('\\'))
                 {
@@ -636,19 +636,19 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
                     new List<SelectActivity.ActivityListItem>();
                 foreach (IActivity activity in App.FKCore.Activities)
                 {
-                    // An activity starts disabled and is enabled only when it reports zero gapped
-                    // items for this exercise's text list. If the exercise has no text list, every
-                    // activity is listed but all are disabled.
-                    bool enabled = false;
+                    // An activity is greyed out only when it reports zero gapped items for this
+                    // exercise's text list. If the exercise has no text list, every activity is
+                    // listed and none is greyed out.
+                    bool greyedOut = false;
                     // Arktiviteter med "Hullord" (Idx med -1) kan ikke bruges,
                     // fordi der ikke vil blive sorteret i filerne.
                     if (exercise.GetTextList() != null)
                     {
-                        enabled = activity.ItemsWithGaps(exercise.GetTextList()) == 0;
+                        greyedOut = activity.ItemsWithGaps(exercise.GetTextList()) == 0;
                     }
                     // Every activity is listed, including disabled ones, so the user can see all
                     // of them with unusable ones greyed out.
-                    availableActivities.Add(new SelectActivity.ActivityListItem(activity.Name, enabled));
+                    availableActivities.Add(new SelectActivity.ActivityListItem(activity.Name, greyedOut));
                 }
 
                 // A new dialog is created for each use and closed afterwards.
@@ -664,7 +664,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
                 } );
                 if (thisActivity != null)
                 {
-                    // Make the collection view, also obtianed at this stage,
+                    // Make the collection view, also obtained at this stage,
                     // the current selection.
                     ICollectionView view = CollectionViewSource.GetDefaultView(availableActivities);
                     // The view's current item is what the dialog shows as selected when it opens.
@@ -672,7 +672,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
                 }
                 // run the dialog.
                 var result = dialog.ShowDialog();
-                // Caputre the result, once complete.
+                // Capture the result, once complete.
                 if (result == true)
                 {                
                     // CollectionViewSource.GetDefaultView returns the same view for the same
@@ -775,7 +775,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
                     return;
                 }
 
-                // Finial step: select the newly named exercise in the treeview.
+                // Final step: select the newly named exercise in the treeview.
                 _treeViewModel.SelectedItemName = folderTitle + '\\' + newname;
             }
             catch (Exception ex)
@@ -930,7 +930,7 @@ namespace FirstKeysGui.TeacherWindow.EditExercises
         //..
 		#region public void DeleteFolder()
 		/// <summary>
-		/// Promptes the user to delete a folder.
+		/// Prompts the user to delete a folder.
 		/// </summary>
 		public void DeleteFolder()
 		{
