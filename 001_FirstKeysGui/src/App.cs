@@ -57,7 +57,6 @@ namespace FirstKeysGui
             bool IsTeacher = false;
             string culture = null;
 
-            System.Environment.GetCommandLineArgs();
             // Switches are matched case-insensitively anywhere inside each argument, including the
             // executable path. A later /culture= overrides an earlier one.
             foreach (string s in System.Environment.GetCommandLineArgs())
