@@ -200,9 +200,9 @@ namespace FirstKeysGui.StudentWindow.SelectExercise
                 // no backslash throws at index 1 and the error is only logged. Anything after a
                 // second backslash is ignored.
                 string name = _treeViewModel.SelectedItemName;
-                string name1 = name.Split('\\')[0];
-                string name2 = name.Split('\\')[1];
-                FirstKeysCore.Exercises.Exercise anExercise = App.FKCore.ExercisesRootFolder[name1][name2];
+                string folderName = name.Split('\\')[0];
+                string exerciseName = name.Split('\\')[1];
+                FirstKeysCore.Exercises.Exercise anExercise = App.FKCore.ExercisesRootFolder[folderName][exerciseName];
                 _studentWindowViewModel.StartExercise(anExercise);
             }
             catch (Exception ex)
