@@ -184,7 +184,7 @@ namespace FirstKeysGui.StudentWindow.SelectExercise
             {
                 // True only when the selection is an ItemViewModel. A null selection or any other
                 // selection type gives false.
-                return (_treeViewModel.SelectedItem as FirstKeysGui.FolderTreeView.ItemViewModel) is FirstKeysGui.FolderTreeView.ItemViewModel;
+                return _treeViewModel.SelectedItem is FirstKeysGui.FolderTreeView.ItemViewModel;
             }
         }
 
