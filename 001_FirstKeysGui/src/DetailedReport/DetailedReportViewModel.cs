@@ -48,8 +48,7 @@ namespace FirstKeysGui.DetailedReport
       {
         // Formatted with the thread culture, unlike the certificate. A DateTime.MinValue date is
         // shown as is, with no fallback.
-        DateTime timestamp = this._report.Date;
-        return timestamp.ToLongDateString() + " " + this._report.Date.ToShortTimeString();
+        return this._report.Date.ToLongDateString() + " " + this._report.Date.ToShortTimeString();
       }
     }
 

@@ -718,15 +718,12 @@ namespace FirstKeysGui.ExerciseWindow
             if (string.IsNullOrEmpty(localeId))
                 return null;
 
-            LanguageInfo languageInfo = null;
-
             foreach (LanguageInfo langInfoFromList in App.FKCore.TextListLangInfoList)
             {
                 // Names are matched without regard to case.
                 if (string.Compare(langInfoFromList.Name, localeId, true) == 0)
                 {
-                    languageInfo = langInfoFromList;
-                    return languageInfo;
+                    return langInfoFromList;
                 }
             }
 
