@@ -210,7 +210,7 @@ namespace FirstKeysGui.StudentEditor
                 {
                     avatar = @"..\..\Images\avatar.png";
                 }
-                return @avatar;
+                return avatar;
             }
         }
 
