@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using System.Windows.Input;
 using FirstKeysCore;
 
-using App = FirstKeysGui.Properties;
 using Activities = FirstKeysCore.Activities;
 using GapStyle = FirstKeysCore.Activities.GapStyle;
 

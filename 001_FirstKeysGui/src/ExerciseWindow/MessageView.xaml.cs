@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
-using App = System.Windows.Application;
 using FirstKeysCore;
 using Reports = FirstKeysCore.Reports;
 using Localization = FirstKeysGui.Localization;
