@@ -60,7 +60,7 @@ namespace FirstKeysGui.ExerciseWindow
         /// </summary>
         private string _hintKey = String.Empty;
 
-        // Message viewmodel - shown after a word is completely tyed by the user
+        // Message viewmodel - shown after a word is completely typed by the user
         private MessageViewModel _messageViewModel;
 
         private SynchronizationContextCollection<LetterViewModel> _letters = new SynchronizationContextCollection
@@ -947,7 +947,7 @@ namespace FirstKeysGui.ExerciseWindow
                     _hintKey = String.Empty;
                 }
 
-                // Need to raise this even though _keyboardLayoutViewModel isnt changed
+                // Need to raise this even though _keyboardLayoutViewModel isn't changed
                 OnPropertyChanged("KeyboardLayout");
             }
             catch (Exception ex)

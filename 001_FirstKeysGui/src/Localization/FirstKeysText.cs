@@ -145,7 +145,7 @@ namespace FirstKeysGui.Localization
                String translation = String.Empty;
 
                // Found translation takes precedence - we break at the first one we find.
-               // The Try..Catch is becuase some of the documents may fail to load if there are errors.
+               // The Try..Catch is because some of the documents may fail to load if there are errors.
                // The missing document behaves as it has no values.
 
                for (int fileIndex = 0; fileIndex < 3; fileIndex++)

@@ -98,7 +98,7 @@ namespace FirstKeysGui.StudentWindow.SelectExercise
         #region Private Members
         /// <summary>
         /// A tree view model for the main tree.
-        /// Includes all exercises that can are valid.
+        /// Includes all exercises that are valid.
         /// </summary>
         private readonly FirstKeysGui.FolderTreeView.TreeViewModel<FirstKeysCore.Exercises.Exercise> _treeViewModel;
 
