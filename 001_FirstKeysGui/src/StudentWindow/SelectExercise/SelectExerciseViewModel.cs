@@ -98,7 +98,7 @@ namespace FirstKeysGui.StudentWindow.SelectExercise
         #region Private Members
         /// <summary>
         /// A tree view model for the main tree.
-        /// Includes all exercises that can are valid.
+        /// Includes all exercises that are valid.
         /// </summary>
         private readonly FirstKeysGui.FolderTreeView.TreeViewModel<FirstKeysCore.Exercises.Exercise> _treeViewModel;
 
@@ -184,7 +184,7 @@ namespace FirstKeysGui.StudentWindow.SelectExercise
             {
                 // True only when the selection is an ItemViewModel. A null selection or any other
                 // selection type gives false.
-                return (_treeViewModel.SelectedItem as FirstKeysGui.FolderTreeView.ItemViewModel) is FirstKeysGui.FolderTreeView.ItemViewModel;
+                return _treeViewModel.SelectedItem is FirstKeysGui.FolderTreeView.ItemViewModel;
             }
         }
 
@@ -200,9 +200,9 @@ namespace FirstKeysGui.StudentWindow.SelectExercise
                 // no backslash throws at index 1 and the error is only logged. Anything after a
                 // second backslash is ignored.
                 string name = _treeViewModel.SelectedItemName;
-                string name1 = name.Split('\\')[0];
-                string name2 = name.Split('\\')[1];
-                FirstKeysCore.Exercises.Exercise anExercise = App.FKCore.ExercisesRootFolder[name1][name2];
+                string folderName = name.Split('\\')[0];
+                string exerciseName = name.Split('\\')[1];
+                FirstKeysCore.Exercises.Exercise anExercise = App.FKCore.ExercisesRootFolder[folderName][exerciseName];
                 _studentWindowViewModel.StartExercise(anExercise);
             }
             catch (Exception ex)
