@@ -174,14 +174,14 @@ namespace FirstKeysCore.Activities
         /// </summary>
         public int ItemsWithGaps(ITextList currentTextList)
         {
-            IGapFinder _gapFinder = GapFinderFactory.GapFinderMethod(_gapFinderId);
+            IGapFinder gapFinder = GapFinderFactory.GapFinderMethod(_gapFinderId);
 
             // Count up the numbers of items that have gaps.
             int shownItems = 0;
             bool[] hasGaps;
             foreach (ITextInfo item in currentTextList.Items)
             {
-                hasGaps = _gapFinder.FindGaps(item, _gapList);
+                hasGaps = gapFinder.FindGaps(item, _gapList);
                 // Any single gap is enough, so an item with three gaps still counts once.
                 if (hasGaps.Contains(true))
                 {

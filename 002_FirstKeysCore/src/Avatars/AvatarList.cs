@@ -44,8 +44,8 @@ namespace FirstKeysCore.Avatars
             if (Directory.Exists(folderPath))
             { 
                 // The folder exists
-                var _avatarFiles = Directory.GetFiles(folderPath);
-                foreach (var item in _avatarFiles)
+                var avatarFiles = Directory.GetFiles(folderPath);
+                foreach (var item in avatarFiles)
                 {
                     // Test the file can be loaded as an image.
                     // Then add to the filename (lower case) to the _keys list.

@@ -22,9 +22,9 @@ namespace FirstKeysCore.FolderManager
 
             // Scans every exercise folder under the root, so the cost grows with the total number
             // of exercises.
-            FolderManager<Exercise> _exRootManager = FKCManager.GetInstance().ExercisesRootFolder;
+            FolderManager<Exercise> exRootManager = FKCManager.GetInstance().ExercisesRootFolder;
 
-            foreach (AFolder<Exercise> exFolder in _exRootManager)
+            foreach (AFolder<Exercise> exFolder in exRootManager)
             {
                 // Each directory inside Exercises stored in psFolder
                 foreach (Exercise exercise in exFolder)
@@ -49,9 +49,9 @@ namespace FirstKeysCore.FolderManager
         {
             List<Exercise> exercisesWithActivity = new List<Exercise>();
 
-            FolderManager<Exercise> _exRootManager = FKCManager.GetInstance().ExercisesRootFolder;
+            FolderManager<Exercise> exRootManager = FKCManager.GetInstance().ExercisesRootFolder;
 
-            foreach (AFolder<Exercise> exFolder in _exRootManager)
+            foreach (AFolder<Exercise> exFolder in exRootManager)
             {
                 // Each directory inside Exercises stored in psFolder
                 foreach (Exercise exercise in exFolder)
@@ -76,11 +76,11 @@ namespace FirstKeysCore.FolderManager
         /// <param name="textListFolder"></param>
         public static void UpdateExercises(List<Exercise> affectedExercises, string textListName, string textListFolder)
         {
-            FolderManager<Exercise> _exRootManager = FKCManager.GetInstance().ExercisesRootFolder;
+            FolderManager<Exercise> exRootManager = FKCManager.GetInstance().ExercisesRootFolder;
 
             // Each folder gets only the exercises it holds itself, not others of the same name, so
             // Replace writes each file back to its own folder.
-            foreach (AFolder<Exercise> exFolder in _exRootManager)
+            foreach (AFolder<Exercise> exFolder in exRootManager)
             {
                 // Each directory inside Exercises stored in psFolder
                 List<Exercise> folderExercisesToUpdate = new List<Exercise>();
@@ -108,9 +108,9 @@ namespace FirstKeysCore.FolderManager
         /// <param name="activityName"></param>
         public static void UpdateExercises(List<Exercise> affectedExercises, string activityName)
         {
-            FolderManager<Exercise> _exRootManager = FKCManager.GetInstance().ExercisesRootFolder;
+            FolderManager<Exercise> exRootManager = FKCManager.GetInstance().ExercisesRootFolder;
 
-            foreach (AFolder<Exercise> exFolder in _exRootManager)
+            foreach (AFolder<Exercise> exFolder in exRootManager)
             {
                 // Each directory inside Exercises stored in psFolder
                 List<Exercise> folderExercisesToUpdate = new List<Exercise>();
