@@ -488,22 +488,22 @@ namespace FirstKeysCore
         /// </summary>
         private ITextList RemoveWordsWithoutGaps(ITextList textList)
         {
-            ITextList TTextList = new TextList();
-            bool [] b;
+            ITextList gapTextList = new TextList();
+            bool [] isGap;
 
-            foreach(FKTextInfo Text in textList.Items)
+            foreach(FKTextInfo text in textList.Items)
             {
-                b = _gapFinder.FindGaps(Text, _activity.GapList);
+                isGap = _gapFinder.FindGaps(text, _activity.GapList);
                 // Texts without gaps are dropped here so MoveToNextText never lands on a text with
                 // nothing to type.
-                if (b.Contains(true))   // only keep if there is at least one gap
+                if (isGap.Contains(true))   // only keep if there is at least one gap
                 {
-                    TTextList.Items.Add( FKTextInfo.Copy(Text) );
+                    gapTextList.Items.Add( FKTextInfo.Copy(text) );
                 }
             }
-            TTextList.LanguageInfo = textList.LanguageInfo;
+            gapTextList.LanguageInfo = textList.LanguageInfo;
 
-            return TTextList;
+            return gapTextList;
         }
 
         /// <summary>
