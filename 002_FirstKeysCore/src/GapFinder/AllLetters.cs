@@ -7,13 +7,13 @@ namespace FirstKeysCore.GapFinder
     {
         public bool[] FindGaps(ITextInfo info, List<string> gapList)
         {
-            var text = new bool[info.Text.Length];
+            var gap = new bool[info.Text.Length];
             for (var letterCount = 0; letterCount < info.Text.Length; letterCount++)
             {
                 // Only letters become gaps; spaces, digits and punctuation stay visible.
-                text[letterCount] = HelperMethods.IsValidGap(info.Text[letterCount]);
+                gap[letterCount] = HelperMethods.IsValidGap(info.Text[letterCount]);
             }
-            return text;
+            return gap;
         }
     }
 }

@@ -63,12 +63,12 @@ namespace FirstKeysCore.Reports
             return ary;
         }
 
-        internal static Star[] NumberStringToStarArray(string binString)
+        internal static Star[] NumberStringToStarArray(string numberString)
         {
-            var ary = new Star[binString.Length];
-            for (var i = 0; i < binString.Length; i++)
+            var ary = new Star[numberString.Length];
+            for (var i = 0; i < numberString.Length; i++)
             {
-                switch (binString[i])
+                switch (numberString[i])
                 {
                     case '1':
                         ary[i] = Star.Gold;

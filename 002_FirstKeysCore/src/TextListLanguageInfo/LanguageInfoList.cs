@@ -41,10 +41,10 @@ namespace FirstKeysCore.TextListLanguageInfo
                 if (File.Exists(Path.Combine(dir.FullName, "info.xml")))
                 {
                     // LoadInfo returns null when the folder has gone, and that language is skipped.
-                    LanguageInfo ret2 = LanguageInfo.LoadInfo(dir.FullName, dir.Name);
-                    if (ret2 != null && ret2.Keyboards != null && ret2.Translations != null)
+                    LanguageInfo languageInfo = LanguageInfo.LoadInfo(dir.FullName, dir.Name);
+                    if (languageInfo != null && languageInfo.Keyboards != null && languageInfo.Translations != null)
                     {
-                        _list.Add(ret2);
+                        _list.Add(languageInfo);
                     }
                     ErrorLog.WriteEntry("Entered a new language info: " + dir.Name, System.Diagnostics.EventLogEntryType.Information);
                 }

@@ -17,7 +17,7 @@ namespace FirstKeysCore.TextListLanguageInfo
         public LanguageInfoText(string filename)
         {
             ErrorLog.WriteEntry("Loading translations for locale '" + filename + "'.", System.Diagnostics.EventLogEntryType.Information);
-            Type outerEnumType = typeof(Translations);
+            Type enumType = typeof(Translations);
 
             if (!File.Exists(filename))
             {
@@ -38,18 +38,18 @@ namespace FirstKeysCore.TextListLanguageInfo
 
             _translations = new Dictionary<int, string>();
             
-            Array innerEnumValues = Enum.GetValues(outerEnumType);
+            Array enumValues = Enum.GetValues(enumType);
             // Enumerating as int assumes the enum's underlying type is int; the int key is used
             // again by the cast in GetTranslation.
-            foreach (int id in innerEnumValues)
+            foreach (int id in enumValues)
             {
-                string name = Enum.GetName(outerEnumType, id);
+                string name = Enum.GetName(enumType, id);
                 string path = "ExerciseText/" + name;
                 XmlNode textNode = xmlDocExerciseText.SelectSingleNode(path);
                 string text = textNode == null ? null : textNode.InnerText;
                 if (String.IsNullOrEmpty(text))
                 {
-                    ErrorLog.WriteEntry("Missing translation: " + outerEnumType.Name + " - " + name, System.Diagnostics.EventLogEntryType.Warning);
+                    ErrorLog.WriteEntry("Missing translation: " + enumType.Name + " - " + name, System.Diagnostics.EventLogEntryType.Warning);
                     text = name.ToUpper();
                 }
                 _translations.Add(id, text);
