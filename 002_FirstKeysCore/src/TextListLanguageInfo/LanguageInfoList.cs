@@ -75,7 +75,7 @@ namespace FirstKeysCore.TextListLanguageInfo
 
         public IEnumerator<LanguageInfo> GetEnumerator()
         {
-            return (IEnumerator<LanguageInfo>)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #endregion
@@ -84,7 +84,7 @@ namespace FirstKeysCore.TextListLanguageInfo
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (IEnumerator)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #endregion
