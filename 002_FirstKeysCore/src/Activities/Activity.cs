@@ -196,8 +196,7 @@ namespace FirstKeysCore.Activities
             if (!File.Exists(fileName))
                 throw new FileNotFoundException();
 
-            Activity tempActivity = null;
-            tempActivity = new Activity();
+            Activity tempActivity = new Activity();
 
             XmlDocument xmlDoc = new XmlDocument();
             // With no resolver, external entities and DTDs named in the file are not fetched while

@@ -142,10 +142,7 @@ namespace FirstKeysCore.TextListLanguageInfo
         internal static KeyboardLayout SetKeyboardLayout(string textListLanguageInfo, string keyboardInfo)
         {
             ErrorLog.WriteEntry("Set keyboard for: "+textListLanguageInfo +", "+keyboardInfo, EventLogEntryType.Information);
-            var keyboardLayout = new KeyboardLayout();
-            // The new instance above is replaced at once by the locale lookup.
-            keyboardLayout = Locale.GetLocaleKeyboard(textListLanguageInfo, keyboardInfo);
-            return keyboardLayout;
+            return Locale.GetLocaleKeyboard(textListLanguageInfo, keyboardInfo);
         }
 
         /// <summary>

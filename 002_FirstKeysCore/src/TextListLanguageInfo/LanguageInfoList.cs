@@ -33,8 +33,6 @@ namespace FirstKeysCore.TextListLanguageInfo
         /// </summary>
         public LanguageInfoList LoadAll(string directoryPath)
         {
-            LanguageInfoList ret = this;
-
             DirectoryInfo dirRoot = new DirectoryInfo(directoryPath);
             foreach (DirectoryInfo dir in dirRoot.GetDirectories())
             {
@@ -49,7 +47,7 @@ namespace FirstKeysCore.TextListLanguageInfo
                     ErrorLog.WriteEntry("Entered a new language info: " + dir.Name, System.Diagnostics.EventLogEntryType.Information);
                 }
             }
-            return ret;
+            return this;
         }
 
         /// <summary>

@@ -68,11 +68,10 @@ namespace FirstKeysCore.TextListLanguageInfo
             if (argType != typeof(Translations))
                 throw new ArgumentOutOfRangeException("id", "id is not a member of a translated enumeration.");
 
-            Dictionary<int, string> translations = _translations;
-            if (!translations.ContainsKey((int)id))
+            if (!_translations.ContainsKey((int)id))
                 throw new ArgumentOutOfRangeException("id", "Value not translated.");
 
-            return translations[(int)id];
+            return _translations[(int)id];
         }
 
         /// <summary>
