@@ -172,7 +172,7 @@ namespace FirstKeysCore
         public Star CurrentStar { get { return ReportTextInfo.FindLowestStar(_reportText.Rating); } }
 
         /// <summary>
-        /// Gets the language Id of for the exercise text
+        /// Gets the language Id for the exercise text
         /// </summary>
         public string LocaleId
         {
@@ -259,7 +259,7 @@ namespace FirstKeysCore
 
         /// <summary>
         /// Moves to the next text:
-        ///     Fires off the textStarterd, textChanged, and hintChanged events
+        ///     Fires off the textStarted, textChanged, and hintChanged events
         /// </summary>
         /// <returns>True/false depending on whether there are more texts</returns>
         public bool MoveToNextText()
@@ -544,7 +544,7 @@ namespace FirstKeysCore
         }
 
         /// <summary>
-        /// Recurrive function which returns the first hint from the keyboard. 
+        /// Recursive function which returns the first hint from the keyboard. 
         /// Looks up key until it finds one on the keyboard (to ensure that we're showing all the correct keys).
         /// </summary>
         private string GetLongestHint(string currentText)

@@ -17,7 +17,7 @@ namespace FirstKeysCore.Avatars
     {
         // The lower case filenames of the avatars.
         // The only thing that can be relied upon is that 
-        // the names is a valid filename in the userAvatars folder
+        // the name is a valid filename in the userAvatars folder
         private List<string> _keys;
 
         // The path to the avatars included in the package.

@@ -134,7 +134,7 @@ namespace FirstKeysCore.FolderManager
 
         /// <summary>
         /// Returns a list of file names with the correct extension for this folder.
-        /// Also detemines if a preview image exists for this folder.
+        /// Also determines if a preview image exists for this folder.
         /// </summary>
         /// <returns></returns>
         private List<string> GetFiles()
@@ -316,7 +316,7 @@ namespace FirstKeysCore.FolderManager
         /// </summary>
         /// <param name="oldItem">Existing item to be replaced.</param>
         /// <param name="newItem">New item to replace the existing one.</param>
-        /// <remarks>Changes are immediate and non-reversable. To edit an item, Duplicate() it, then make changes, then Replace().</remarks>
+        /// <remarks>Changes are immediate and non-reversible. To edit an item, Duplicate() it, then make changes, then Replace().</remarks>
         /// <remarks>Equivalent names are required so that the new element retains the correct filename.</remarks>
         public void Replace(T oldItem, T newItem)
         {

@@ -3,7 +3,7 @@ using System;
 namespace FirstKeysCore.FolderManager
 {
     /// <summary>
-    /// System.EventArgs to be passed when FolderManger requests a change of folders
+    /// System.EventArgs to be passed when FolderManager requests a change of folders
     /// </summary>
     public class FolderEventArgs : EventArgs
     {

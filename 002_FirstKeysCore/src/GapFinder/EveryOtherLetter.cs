@@ -4,7 +4,7 @@ using FirstKeysCore.TextLists;
 namespace FirstKeysCore.GapFinder
 {
     /// <summary>
-    /// Sets gaps to every other letter staring at second letter in the text
+    /// Sets gaps to every other letter starting at second letter in the text
     /// </summary>
     class EveryOtherLetter : IGapFinder
     {

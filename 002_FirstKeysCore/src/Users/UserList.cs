@@ -166,7 +166,7 @@ namespace FirstKeysCore.Users
         }
 
         /// <summary>
-        /// Check if any user has the name given. Not case-sensetive.
+        /// Check if any user has the name given. Not case-sensitive.
         /// </summary>
         /// <param name="userName">the name to check</param>
         /// <returns>true if there is a user with that name, false otherwise</returns>

@@ -115,7 +115,7 @@ namespace FirstKeysCore.Util
 
         public static GapStyle ReadValue(String nodeName, XmlNode currentNode, GapStyle defaultValue)
         {
-            //attempts to read name of GapStyleenum from node
+            //attempts to read name of GapStyle enum from node
             XmlNode foundNode = currentNode.SelectSingleNode(nodeName);
 
             if (foundNode != null)
