@@ -172,7 +172,7 @@ namespace FirstKeysCore
         public Star CurrentStar { get { return ReportTextInfo.FindLowestStar(_reportText.Rating); } }
 
         /// <summary>
-        /// Gets the language Id of for the exercise text
+        /// Gets the language Id for the exercise text
         /// </summary>
         public string LocaleId
         {
@@ -259,7 +259,7 @@ namespace FirstKeysCore
 
         /// <summary>
         /// Moves to the next text:
-        ///     Fires off the textStarterd, textChanged, and hintChanged events
+        ///     Fires off the textStarted, textChanged, and hintChanged events
         /// </summary>
         /// <returns>True/false depending on whether there are more texts</returns>
         public bool MoveToNextText()
@@ -488,22 +488,22 @@ namespace FirstKeysCore
         /// </summary>
         private ITextList RemoveWordsWithoutGaps(ITextList textList)
         {
-            ITextList TTextList = new TextList();
-            bool [] b;
+            ITextList gapTextList = new TextList();
+            bool [] isGap;
 
-            foreach(FKTextInfo Text in textList.Items)
+            foreach(FKTextInfo text in textList.Items)
             {
-                b = _gapFinder.FindGaps(Text, _activity.GapList);
+                isGap = _gapFinder.FindGaps(text, _activity.GapList);
                 // Texts without gaps are dropped here so MoveToNextText never lands on a text with
                 // nothing to type.
-                if (b.Contains(true))   // only keep if there is at least one gap
+                if (isGap.Contains(true))   // only keep if there is at least one gap
                 {
-                    TTextList.Items.Add( FKTextInfo.Copy(Text) );
+                    gapTextList.Items.Add( FKTextInfo.Copy(text) );
                 }
             }
-            TTextList.LanguageInfo = textList.LanguageInfo;
+            gapTextList.LanguageInfo = textList.LanguageInfo;
 
-            return TTextList;
+            return gapTextList;
         }
 
         /// <summary>
@@ -544,7 +544,7 @@ namespace FirstKeysCore
         }
 
         /// <summary>
-        /// Recurrive function which returns the first hint from the keyboard. 
+        /// Recursive function which returns the first hint from the keyboard. 
         /// Looks up key until it finds one on the keyboard (to ensure that we're showing all the correct keys).
         /// </summary>
         private string GetLongestHint(string currentText)

@@ -17,7 +17,7 @@ namespace FirstKeysCore.Avatars
     {
         // The lower case filenames of the avatars.
         // The only thing that can be relied upon is that 
-        // the names is a valid filename in the userAvatars folder
+        // the name is a valid filename in the userAvatars folder
         private List<string> _keys;
 
         // The path to the avatars included in the package.
@@ -44,8 +44,8 @@ namespace FirstKeysCore.Avatars
             if (Directory.Exists(folderPath))
             { 
                 // The folder exists
-                var _avatarFiles = Directory.GetFiles(folderPath);
-                foreach (var item in _avatarFiles)
+                var avatarFiles = Directory.GetFiles(folderPath);
+                foreach (var item in avatarFiles)
                 {
                     // Test the file can be loaded as an image.
                     // Then add to the filename (lower case) to the _keys list.

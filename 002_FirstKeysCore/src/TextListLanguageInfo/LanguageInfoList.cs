@@ -33,23 +33,21 @@ namespace FirstKeysCore.TextListLanguageInfo
         /// </summary>
         public LanguageInfoList LoadAll(string directoryPath)
         {
-            LanguageInfoList ret = this;
-
             DirectoryInfo dirRoot = new DirectoryInfo(directoryPath);
             foreach (DirectoryInfo dir in dirRoot.GetDirectories())
             {
                 if (File.Exists(Path.Combine(dir.FullName, "info.xml")))
                 {
                     // LoadInfo returns null when the folder has gone, and that language is skipped.
-                    LanguageInfo ret2 = LanguageInfo.LoadInfo(dir.FullName, dir.Name);
-                    if (ret2 != null && ret2.Keyboards != null && ret2.Translations != null)
+                    LanguageInfo languageInfo = LanguageInfo.LoadInfo(dir.FullName, dir.Name);
+                    if (languageInfo != null && languageInfo.Keyboards != null && languageInfo.Translations != null)
                     {
-                        _list.Add(ret2);
+                        _list.Add(languageInfo);
                     }
                     ErrorLog.WriteEntry("Entered a new language info: " + dir.Name, System.Diagnostics.EventLogEntryType.Information);
                 }
             }
-            return ret;
+            return this;
         }
 
         /// <summary>
@@ -75,7 +73,7 @@ namespace FirstKeysCore.TextListLanguageInfo
 
         public IEnumerator<LanguageInfo> GetEnumerator()
         {
-            return (IEnumerator<LanguageInfo>)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #endregion
@@ -84,7 +82,7 @@ namespace FirstKeysCore.TextListLanguageInfo
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return (IEnumerator)_list.GetEnumerator();
+            return _list.GetEnumerator();
         }
 
         #endregion
